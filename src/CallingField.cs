@@ -12,13 +12,13 @@ public class CallingField : MonoBehaviour
     {
         if (other.CompareTag("Player"))
         {
-            CallingWindow callingW = WindowMgr.Instance.GetWindow(EnumUI.CallingWindow) as CallingWindow;
+            CallingWindow callingW = WindowMgr.Instance.GetWindow((int)WindowName.CallingWindow) as CallingWindow;
 
             // Opens the window only when it is hidden; a call already showing just gets the new
             // dialogue.
             if (callingW.gameObject.activeSelf == false)
             {
-                WindowMgr.Instance.Open(EnumUI.CallingWindow, true);
+                WindowMgr.Instance.Open((int)WindowName.CallingWindow, true);
             }
 
             //대화 가져오기.

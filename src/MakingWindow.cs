@@ -125,7 +125,7 @@ public class MakingWindow : BasicWindow
 
     public void ExitMaking()
     {
-        WindowMgr.Instance.Open(WINDOW.SkillSelectWindow, false);
+        WindowMgr.Instance.Open((int)WindowName.SkillSelectWindow, false);
     }
 
     public void OpenMakingPopUp(int coreId)

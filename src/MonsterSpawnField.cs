@@ -176,7 +176,7 @@ public class MonsterSpawnField : MonoBehaviour
         WindowMgr.Instance.InteractionStart();
         WindowMgr.Instance.SetBlockControl(true);
 
-        TalkBoxWindow tW = WindowMgr.Instance.Open(EnumUI.TalkBoxWindow, false) as TalkBoxWindow;
+        TalkBoxWindow tW = WindowMgr.Instance.Open((int)WindowName.TalkWindow, false) as TalkBoxWindow;
         tW.SetTalkingInfo(TextJsonData.Instance.GetDialouge(nextTalkName));
     }
 

@@ -27,7 +27,7 @@ public class SkillSelectWindow : BasicWindow
     /// </summary>
     public IEnumerator Start()
     {
-        InformationWindow win = WindowMgr.Instance.Open(WINDOW.InformationWindow, true) as InformationWindow;
+        InformationWindow win = WindowMgr.Instance.Open((int)WindowName.InformationWindow, true) as InformationWindow;
         win.Awake();
         yield return new WaitForEndOfFrame();
         win.Start();
@@ -92,7 +92,7 @@ public class SkillSelectWindow : BasicWindow
         
         Close(true);
         
-        InformationWindow infoWindow = WindowMgr.Instance.Open(WINDOW.InformationWindow, true) as InformationWindow;
+        InformationWindow infoWindow = WindowMgr.Instance.Open((int)WindowName.InformationWindow, true) as InformationWindow;
         infoWindow.OnClickTap(2); // 소지한 액티브 스킬 창
 
         GlobalManager.Instance.CheckSkillPoint();

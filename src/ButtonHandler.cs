@@ -1,0 +1,4 @@
+/// <summary>
+/// Handler of MsgButtonWindow's yes / no buttons.
+/// </summary>
+public delegate void ButtonHandler();

@@ -1,0 +1,10 @@
+/// <summary>
+/// Which virtual camera CamPivotChanger switches to.
+/// </summary>
+public enum CamSide
+{
+    Normal,
+    Left,
+    Right,
+    Front
+}

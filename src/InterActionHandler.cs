@@ -1,0 +1,4 @@
+/// <summary>
+/// Handler of WindowMgr.InteractionStart / InteractionEnd.
+/// </summary>
+public delegate void InterActionHandler();

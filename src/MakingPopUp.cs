@@ -1,0 +1,8 @@
+/// <summary>
+/// Indexes of MakingWindow's pop-ups.
+/// </summary>
+public enum MakingPopUp
+{
+    Making,
+    Complite
+}

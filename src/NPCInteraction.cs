@@ -1,0 +1,9 @@
+/// <summary>
+/// What an NPC opens first when the player interacts with it.
+/// </summary>
+public enum NPCInteraction
+{
+    none,
+    Talking,
+    Choices
+}

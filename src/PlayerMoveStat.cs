@@ -1,0 +1,5 @@
+public enum PlayerMoveStat
+{
+    Idle,
+    Move
+}
