@@ -57,7 +57,7 @@ public class AdditionalChoiceWindow : InteractionableWindow
             {
                 title += " (완료가능)";
             }
-            button.GetComponentInChildren<Text>().text = title;
+            button.GetComponentInChildren<Text>(true).text = title;
 
             Button btn = button.GetComponent<Button>();
             btn.onClick.RemoveAllListeners();
