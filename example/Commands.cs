@@ -75,6 +75,7 @@ public static class Commands
             case "slider":
                 var slider = Find<Slider>(s => s.name == arg);
                 if (slider != null) slider.value = F(a.Length > 2 ? a[2] : "0");
+                else Host.SlideGUI(F(a.Length > 2 ? a[2] : "0"));   // an OnGUI slider
                 Host.Frame();
                 break;
             case "load":

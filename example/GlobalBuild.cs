@@ -24,6 +24,10 @@ public static partial class Scenes
     {
         Canvases.Clear();
         prefabs = PrefabRoot("GlobalPrefabs", true);
+        // The layer collision matrix: sensors see bodies only, not bullets, attacks or each other.
+        Physics.IgnoreLayerCollision(SensorLayer, BulletLayer);
+        Physics.IgnoreLayerCollision(SensorLayer, AttackLayer);
+        Physics.IgnoreLayerCollision(SensorLayer, SensorLayer);
 
         // ---------- managers ----------
         var sys = Go("GlobalManager", null, default, false);

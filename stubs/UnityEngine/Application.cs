@@ -28,22 +28,25 @@ namespace UnityEngine
     }
 
     /// <summary>OnGUI controls: a Button answers true in the pass after Host.ClickGUI(its label).
+    /// A HorizontalSlider answers the value of Host.SlideGUI in the next pass.
     /// The controls of the last pass are kept in Host.GuiLines.</summary>
     public static class GUI
     {
         public delegate void WindowFunction(int id);
         internal static string click;
+        internal static float? slide;
         internal static bool inPass;
         static readonly List<string> lines = new List<string>();
 
         internal static void EndPass()
         {
             click = null;
+            slide = null;
             Host.GuiLines.Clear();
             Host.GuiLines.AddRange(lines);
             lines.Clear();
         }
-        internal static void Reset() { click = null; lines.Clear(); Host.GuiLines.Clear(); }
+        internal static void Reset() { click = null; slide = null; lines.Clear(); Host.GuiLines.Clear(); }
 
         public static bool Button(Rect position, string text)
         {
@@ -55,6 +58,7 @@ namespace UnityEngine
         public static void Label(Rect position, string text) => lines.Add(text);
         public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)
         {
+            if (slide.HasValue) value = Mathf.Clamp(slide.Value, Mathf.Min(leftValue, rightValue), Mathf.Max(leftValue, rightValue));
             lines.Add("<" + leftValue + " .. " + value + " .. " + rightValue + ">");
             return value;
         }

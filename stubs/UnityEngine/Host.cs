@@ -125,6 +125,7 @@ namespace UnityEngine
         }
 
         public static void ClickGUI(string label) { GUI.click = label; }
+        public static void SlideGUI(float value) { GUI.slide = value; }
         public static void SetMouseButton(int button, bool down) => Input.SetMouse(button, down);
         public static void SetMousePosition(Vector2 position) => Input.mousePos = position;
         public static void SetKey(KeyCode key, bool down) => Input.SetKey(key, down);

@@ -22,7 +22,7 @@ namespace UnityEngine.AI
             return true;
         }
 
-        /// <summary>Each frame (scaled time): a straight step on x/z, facing the way it walks; it stops within stoppingDistance.</summary>
+        /// <summary>Each frame (scaled time): a straight step on x/z, facing the way it walks; it takes whole steps and stops once within stoppingDistance.</summary>
         void Step(float dt)
         {
             if (!hasPath || isStopped) return;
@@ -31,7 +31,7 @@ namespace UnityEngine.AI
             float dist = to.magnitude;
             if (dist <= stoppingDistance || dist < 1e-4f) return;
             Vector3 dir = to / dist;
-            transform.position = pos + dir * Mathf.Min(speed * dt, dist - stoppingDistance);
+            transform.position = pos + dir * Mathf.Min(speed * dt, dist);
             transform.rotation = Quaternion.LookRotation(dir);
         }
     }

@@ -21,10 +21,18 @@ namespace UnityEngine
         /// <summary>Pairs (either side a trigger) that overlapped at the last fixed step.</summary>
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>(new PairComparer());
 
+        /// <summary>Pairs of layers that never trigger each other (the layer collision matrix).</summary>
+        static readonly bool[,] ignored = new bool[32, 32];
+
         static Physics()
         {
             EngineHooks.FixedStep += Step;
-            EngineHooks.Reset += () => touching.Clear();
+            EngineHooks.Reset += () => { touching.Clear(); System.Array.Clear(ignored); };
+        }
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            ignored[layer1, layer2] = ignored[layer2, layer1] = ignore;
         }
 
         /// <summary>Colliders and Rigidbodies call this from their static constructors so the hooks are in place.</summary>
@@ -67,7 +75,8 @@ namespace UnityEngine
                 for (int j = i + 1; j < live.Count; j++)
                 {
                     Collider a = live[i].c, b = live[j].c;
-                    if (!a.isTrigger && !b.isTrigger || a.gameObject == b.gameObject || !Overlap(live[i], live[j])) continue;
+                    if (!a.isTrigger && !b.isTrigger || a.gameObject == b.gameObject || ignored[a.gameObject.layer, b.gameObject.layer]
+                        || !Overlap(live[i], live[j])) continue;
                     Rigidbody ra = a.attachedRigidbody;
                     if (ra == null || ra != b.attachedRigidbody) now.Add((a, b)); // parts of one body never trigger each other
                 }
