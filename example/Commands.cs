@@ -73,7 +73,7 @@ public static class Commands
                 Pinch(F(arg));
                 break;
             case "slider":
-                var slider = Find<Slider>(s => s.name == arg);
+                var slider = Array.Find(UnityEngine.Object.FindObjectsOfType<Slider>(), s => s.name == arg && Reachable(s));
                 if (slider != null) slider.value = F(a.Length > 2 ? a[2] : "0");
                 else Host.SlideGUI(F(a.Length > 2 ? a[2] : "0"));   // an OnGUI slider
                 Host.Frame();
@@ -140,7 +140,7 @@ public static class Commands
     static void Pinch(float d)
     {
         var c = new Vector2(640, 360);
-        var half = new Vector2(100 + d * 0.5f, 0);
+        var half = new Vector2(100 + Mathf.Max(d, 0f), 0);   // the fingers end at least 200 px apart
         var step = new Vector2(d * 0.5f, 0);
         Host.SetTouches(
             new Touch { fingerId = 0, position = c - half, deltaPosition = -step, phase = TouchPhase.Moved },

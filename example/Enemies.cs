@@ -226,7 +226,7 @@ public static partial class Scenes
         boss.superModeEffect.AddComponent<ParticleSystem>();
         boss.superModeEffect.AddComponent<ParticleTimeStop>();
         boss.normalHitEffect = Fx("BossHitSpark", fx);
-        boss.bossFirePosition = Go("FirePos", g.transform, new Vector3(0, 3.5f, 2.5f)).transform;
+        boss.bossFirePosition = Go("FirePos", g.transform, new Vector3(0, 1f, 2.5f)).transform;
         boss.bossFireObj = Missile(fx);
         boss.bossWaringFire = Fx("MissileMarker", fx);
         var view = Go("FieldHitBox", g.transform, default, false).AddComponent<FieldOfView>();

@@ -160,6 +160,7 @@ public static partial class Scenes
         camCtrl.nonBattleLevelPos = new Vector4(0, 6, -8, 30);
         camCtrl.BattleLevelPos = new Vector4(0, 9, -9, 45);
         camCtrl.smoothing = 5f;
+        camCtrl.enableLookAt = false;   // the pitch comes from the level's offsets and the zoom slider
         var vMain = Go("VCamMain", rig.transform).AddComponent<CinemachineVirtualCamera>();
         var vLeft = Go("VCamLeft", rig.transform, new Vector3(-3, 0, 3), false).AddComponent<CinemachineVirtualCamera>();
         var vRight = Go("VCamRight", rig.transform, new Vector3(3, 0, 3), false).AddComponent<CinemachineVirtualCamera>();
@@ -179,6 +180,8 @@ public static partial class Scenes
         gm.cameraObj = camCtrl;
         zoom.camCtrl = camCtrl;
         zoom.cam = cam;
+        zoom.maxRot = 30f;   // the town's pitch at the widest view, tilting down as it zooms in
+        zoom.minRot = 36f;
 
         // ---------- player ----------
         var player = BuildPlayer(joy, attackBtn, stopBtn, healthBar, staminaBar, slots, slash, hitSpark);

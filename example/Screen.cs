@@ -84,7 +84,7 @@ public static class Screen
             var pivot = cam.GetComponent<CamPivotChanger>();
             var blend = cam.GetComponent<AmplifyColorEffect>();
             sb.AppendLine("Camera " + P(cam.transform.position) + " fov=" + N(cam.fieldOfView)
-                + (pivot != null ? " side=" + pivot.currentState : "") + (blend != null && blend.BlendAmount > 0 ? " blend=" + N(blend.BlendAmount) : ""));
+                + " pitch=" + N(cam.transform.eulerAngles.x) + (pivot != null ? " side=" + pivot.currentState : "") + (blend != null && blend.BlendAmount > 0 ? " blend=" + N(blend.BlendAmount) : ""));
         }
         var time = StageTimeManager.Instance;
         if (time != null && time.timeState) sb.AppendLine("Time STOPPED gauge=" + N(time.timeStopCurrentAmount) + "/" + N(time.timeStopMaxAmount));
@@ -105,6 +105,9 @@ public static class Screen
         soundsShown = Host.Sounds.Count;
         if (RewindManager.RewindObj != null)
             sb.AppendLine("Rewind units=" + RewindManager.RewindObj.GetComponent<RewindManager>().RewUnits.Count + " speed=" + N(RewindManager.RewindSpeed) + (RewindManager.RewindStarted ? " REWINDING" : ""));
+        if (RewindManager.RewindObj != null)
+            foreach (GameObject u in RewindManager.RewindObj.GetComponent<RewindManager>().RewUnits)
+                if (u != null) sb.AppendLine("Unit " + u.name + " " + P(u.transform.position));
         foreach (TextMesh m in UnityEngine.Object.FindObjectsOfType<TextMesh>())
             sb.AppendLine("Text3D " + m.name + ": \"" + m.text + "\"");
     }

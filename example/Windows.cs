@@ -81,7 +81,8 @@ public static partial class Scenes
         qw.title = Txt("Title", qw.transform);
         qw.body = Txt("Body", qw.transform);
         qw.reward = Txt("Reward", qw.transform);
-        qw.atStartQuestObjects = new[] { Btn("Accept", qw.transform, qw.AcceptButton, "수락").gameObject, Btn("Refuse", qw.transform, qw.RefuseButton, "거절").gameObject };
+        // Refuse first: SetQuestInfo hides element 0 for accept-only quests.
+        qw.atStartQuestObjects = new[] { Btn("Refuse", qw.transform, qw.RefuseButton, "거절").gameObject, Btn("Accept", qw.transform, qw.AcceptButton, "수락").gameObject };
         qw.atEndQuestObjects = Btn("Complete", qw.transform, qw.OnComplete, "완료").gameObject;
 
         var stage = Win<StageSelectWindow>(wm, WindowName.StageSelectWindow, root);

@@ -773,7 +773,9 @@ public class BossAI : EnemyCharacter
         nav.isStopped = false;
         enemyStats = EnemyStats.Chase;
         // Restarts the loops killed when rage began. PatternLevel is already 1, so phase-two
-        // patterns are used.
+        // patterns are used. Rage also killed the EndAttackCoru that clears attackStart; left
+        // set, AttackStart would loop without yielding while no pattern can fire.
+        attackStart = false;
         fsmCorutine = Timing.RunCoroutine(EnemyFSM(),gameObject);
         attackCorutine = Timing.RunCoroutine(AttackStart(), gameObject);
 

@@ -623,8 +623,14 @@ public class EnemySet : EnemyCharacter
         {
             anim.SetTrigger("AttackTrigger");
         }
-        if (attackControl.attackType == AttackType.MeleeWeapon)
+        if (attackControl.attackType == AttackType.MeleeWeapon || attackControl.attackType == AttackType.Generic)
         {
+            anim.SetTrigger("AttackTrigger");
+        }
+        if (attackControl.attackType == AttackType.RayCasting)
+        {
+            // DisableAttackCollider turns the view off after each hit window; it is turned on again here, as BossAI does before its jump.
+            attackControl.raycastCol.gameObject.SetActive(true);
             anim.SetTrigger("AttackTrigger");
         }
         if (attackControl.attackType == AttackType.RangeWeapon && attackControl.enemyBulletObj != null)

@@ -39,6 +39,8 @@ public class LevelManager : MonoBehaviour
         GlobalManager.Instance.cameraObj.gameObject.SetActive(true);
         GlobalManager.Instance.globalGroup.FadeEvent(1f, 0.5f, 0f);
         GlobalManager.Instance.controllerGroup.FadeEvent(1f, 0.5f, 0f);
+        // Their CloseAllWindows also closed the NPCs' speech bubbles.
+        WindowMgr.Instance.Open((int)WindowName.SpeechBubble, true);
 
         // ResetPlayer moves to the origin, so the start position is set after it.
         PlayerMovement player = PlayerMovement.Instance;

@@ -12,7 +12,8 @@ public class UIEnemyHealthBar : MonoBehaviour
 
     void LateUpdate()
     {
-        if (target != null)
+        // The lobby and title exits hide the camera before the stage unloads.
+        if (target != null && Camera.main != null)
         {
             transform.position = Camera.main.WorldToScreenPoint(target.position + offset);
         }

@@ -110,6 +110,14 @@ public class WindowMgr : MonoBehaviour
     {
         blockControl = block;
         PlayerMovement.Instance.ControlState(!block);
+        // Talk windows replace the quest marks (and zones' talks change the quests): the marks
+        // come back, rebuilt as QuestMgr.InitQuest does, with the control.
+        if (!block)
+        {
+            MarkWindow marks = Open((int)WindowName.MarkWindow) as MarkWindow;
+            marks.CloseAllMarks();
+            marks.SetMarkToNpcs();
+        }
     }
 
     public void OnMoniter()

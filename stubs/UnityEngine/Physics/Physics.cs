@@ -78,7 +78,8 @@ namespace UnityEngine
                     if (!a.isTrigger && !b.isTrigger || a.gameObject == b.gameObject || ignored[a.gameObject.layer, b.gameObject.layer]
                         || !Overlap(live[i], live[j])) continue;
                     Rigidbody ra = a.attachedRigidbody;
-                    if (ra == null || ra != b.attachedRigidbody) now.Add((a, b)); // parts of one body never trigger each other
+                    // as in Unity, a pair needs a Rigidbody on one side; parts of one body never trigger each other
+                    if (ra != b.attachedRigidbody) now.Add((a, b));
                 }
 
             var before = touching;
