@@ -122,6 +122,7 @@ public static partial class Scenes
     static Collider AttackPart(string name, Transform parent, Vector3 pos, AttackTriggerType type, GameObject hitFx)
     {
         var g = Go(name, parent, pos);
+        g.layer = EnemyAttackLayer;
         var c = Box(g, new Vector3(0.6f, 0.8f, 1.8f), default, true);
         c.enabled = false;
         var e = g.AddComponent<EnemyAttack>();

@@ -15,7 +15,7 @@ using Object = UnityEngine.Object;
 public static partial class Scenes
 {
     // Layers of the project settings.
-    public const int PlayerLayer = 8, GroundLayer = 9, EnemyLayer = 10, SensorLayer = 11, BulletLayer = 12, AttackLayer = 13;
+    public const int PlayerLayer = 8, GroundLayer = 9, EnemyLayer = 10, SensorLayer = 11, BulletLayer = 12, AttackLayer = 13, EnemyAttackLayer = 14;
 
     static Transform prefabs;   // global prefabs (kept inactive)
 
@@ -28,6 +28,8 @@ public static partial class Scenes
         Physics.IgnoreLayerCollision(SensorLayer, BulletLayer);
         Physics.IgnoreLayerCollision(SensorLayer, AttackLayer);
         Physics.IgnoreLayerCollision(SensorLayer, SensorLayer);
+        Physics.IgnoreLayerCollision(SensorLayer, EnemyAttackLayer);
+        Physics.IgnoreLayerCollision(AttackLayer, EnemyAttackLayer);   // a swing does not hit the enemy's own fists
 
         // ---------- managers ----------
         var sys = Go("GlobalManager", null, default, false);

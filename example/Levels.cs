@@ -192,6 +192,7 @@ public static partial class Scenes
         Ground(root, new Vector3(40, 1, 130), new Vector3(0, 0, 50));
         LevelCanvas(root, "StageCanvas");
         Go("Enemy", root).AddComponent<SpawnPool>();
+        Go("Music", root).AddComponent<SceneBackGroundMusic>().sceneBGM = Clip("StageBGM");
         var start = Go("StageStart", root, Vector3.zero).transform;
 
         var tutorial = Go("Tutorial", root).AddComponent<TutorialButtonStat>();
