@@ -3,14 +3,10 @@ namespace GooglePlayGames.BasicApi
 {
     public class PlayGamesClientConfiguration
     {
-        public bool SavedGamesEnabled { get; private set; }
-
         public class Builder
         {
-            bool savedGames;
-
-            public Builder EnableSavedGames() { savedGames = true; return this; }
-            public PlayGamesClientConfiguration Build() => new PlayGamesClientConfiguration { SavedGamesEnabled = savedGames };
+            public Builder EnableSavedGames() { return this; }
+            public PlayGamesClientConfiguration Build() => new PlayGamesClientConfiguration();
         }
     }
 }

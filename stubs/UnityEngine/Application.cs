@@ -7,7 +7,6 @@ namespace UnityEngine
     public static class Application
     {
         public static bool isPlaying => true;
-        public static bool isMobilePlatform => true;
         public static void Quit() { Host.QuitRequested = true; Console.Out.WriteLine("(application quit)"); }
     }
 
@@ -21,10 +20,6 @@ namespace UnityEngine
         public static Color color { get; set; } = Color.white;
         public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
         public static void DrawCube(Vector3 center, Vector3 size) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
-        public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawLine(Vector3 from, Vector3 to) { }
     }
 
     /// <summary>OnGUI controls: a Button answers true in the pass after Host.ClickGUI(its label).

@@ -4,24 +4,19 @@ namespace UnityEngine
 {
     public class Sprite : Object
     {
-        public Sprite() { }
         public Sprite(string name) { objName = name; }
     }
 
     public class TextAsset : Object
     {
         public string text { get; }
-        public TextAsset() : this("") { }
         public TextAsset(string text) { this.text = text; }
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
         public override string ToString() => text;
     }
 
     public class AudioClip : Object
     {
-        public float length;
-        public AudioClip() { }
-        public AudioClip(string name, float length = 1f) { objName = name; this.length = length; }
+        public AudioClip(string name) { objName = name; }
     }
 
     public static class Resources
@@ -36,7 +31,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f, pitch = 1f;
-        public bool loop, mute, playOnAwake = true;
+        public bool loop;
         public bool isPlaying { get; private set; }
 
         static void Record(AudioClip c, float v)
@@ -48,7 +43,5 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip c) => PlayOneShot(c, 1f);
         public void PlayOneShot(AudioClip c, float volumeScale) => Record(c, volume * volumeScale);
         public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
-        public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume = 1f) => Record(c, volume);
     }
 }

@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         public static int width => 1280;
         public static int height => 720;
-        public static float dpi => 160;
     }
 
     public class Camera : Behaviour
@@ -13,10 +12,7 @@ namespace UnityEngine
         public float fieldOfView = 60f;
         public bool orthographic;
         public float orthographicSize = 5f;
-        public float nearClipPlane = 0.3f, farClipPlane = 1000f;
         public float aspect => (float)Screen.width / Screen.height;
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
 
         /// <summary>The first active, enabled camera tagged "MainCamera".</summary>
         public static Camera main
@@ -36,12 +32,6 @@ namespace UnityEngine
             float h = HalfHeight(rel.z);
             if (h == 0) h = 1e-6f;
             return new Vector3((rel.x / (h * aspect) + 1) * 0.5f * Screen.width, (rel.y / h + 1) * 0.5f * Screen.height, rel.z);
-        }
-
-        public Vector3 WorldToViewportPoint(Vector3 world)
-        {
-            Vector3 s = WorldToScreenPoint(world);
-            return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 screen)

@@ -1,7 +1,6 @@
 // Stand-in for Unity's GameObject (UnityEngine): components, activation, tags, layers, find, SendMessage.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -14,7 +13,6 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
 
-        public GameObject() : this("GameObject") { }
         public GameObject(string name)
         {
             objName = name;
@@ -22,12 +20,7 @@ namespace UnityEngine
             Attach(transform);
             Host.objects.Add(this);
         }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
 
-        public GameObject gameObject => this;
         public bool activeSelf => self;
         public bool activeInHierarchy => self && (transform.parent == null || transform.parent.go.activeInHierarchy);
         public bool CompareTag(string t) => tag == t;
@@ -53,7 +46,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                foreach (Type req in new[] { rc.m_Type0 })
                     if (req != null && GetComponent(req) == null) AddComponent(req);
             var c = (Component)Activator.CreateInstance(type, true);
             if (c is Transform t)
@@ -75,18 +68,6 @@ namespace UnityEngine
         {
             foreach (Component c in comps) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
             return null;
-        }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in comps) if (c.GetType().Name == type && !c.destroyed) return c;
-            return null;
-        }
-        public bool TryGetComponent<T>(out T c) { c = GetComponent<T>(); return c != null; }
-        public T[] GetComponents<T>()
-        {
-            var list = new List<T>();
-            foreach (Component c in comps) if (c is T t && !c.destroyed) list.Add(t);
-            return list.ToArray();
         }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
@@ -116,13 +97,6 @@ namespace UnityEngine
             }
             return default;
         }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            for (Transform t = transform; t != null; t = t.parent)
-                if (includeInactive || t.go.activeInHierarchy) list.AddRange(t.go.GetComponents<T>());
-            return list.ToArray();
-        }
 
         /// <summary>Calls the method (any access, 0 or 1 parameter) on every MonoBehaviour of this object.</summary>
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
@@ -133,12 +107,6 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb && !mb.destroyed && Host.Send(mb, methodName, value)) found = true;
             if (!found && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver! (" + objName + ")");
-        }
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (Transform t in GetComponentsInChildren<Transform>())
-                t.go.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
         }
 
         public static GameObject Find(string name)
@@ -159,8 +127,5 @@ namespace UnityEngine
             foreach (GameObject g in Host.objects) if (!g.destroyed && g.tag == tag && g.activeInHierarchy) return g;
             return null;
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) =>
-            Host.objects.FindAll(g => !g.destroyed && g.tag == tag && g.activeInHierarchy).ToArray();
     }
 }

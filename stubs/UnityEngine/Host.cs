@@ -364,7 +364,6 @@ namespace UnityEngine
             switch (cur)
             {
                 case WaitForSeconds w: c.kind = 1; c.until = Time.time + w.seconds; break;
-                case WaitForSecondsRealtime r: c.kind = 2; c.until = Time.unscaledTime + r.seconds; break;
                 case WaitForEndOfFrame _: c.kind = 3; break;
                 case Coroutine inner: if (!inner.done) { c.kind = 4; c.waitFor = inner; } break;
                 case IEnumerator nested:
@@ -383,7 +382,6 @@ namespace UnityEngine
                 {
                     0 => Time.frameCount > c.frame,
                     1 => Time.time >= c.until,
-                    2 => Time.unscaledTime >= c.until,
                     4 => c.waitFor.done,
                     _ => false
                 };

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Moved }
 
     public struct Touch
     {
@@ -11,7 +11,6 @@ namespace UnityEngine
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public static class Input
@@ -43,14 +42,9 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode k) => !setNow.Contains(k) && heldBefore.Contains(k);
         public static bool GetMouseButton(int b) => GetKey(KeyCode.Mouse0 + b);
         public static bool GetMouseButtonDown(int b) => GetKeyDown(KeyCode.Mouse0 + b);
-        public static bool GetMouseButtonUp(int b) => GetKeyUp(KeyCode.Mouse0 + b);
         public static Vector3 mousePosition => mousePos;
-        public static bool anyKey => setNow.Count > 0;
-        public static bool anyKeyDown { get { foreach (KeyCode k in setNow) if (!heldBefore.Contains(k)) return true; return false; } }
         public static int touchCount => touchList.Length;
-        public static Touch[] touches => (Touch[])touchList.Clone();
         public static Touch GetTouch(int index) => touchList[index];
-        public static bool touchSupported => true;
     }
 
     public enum KeyCode
@@ -66,28 +60,8 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
         int mask;
-        public int value { get => mask; set => mask = value; }
         public static implicit operator int(LayerMask m) => m.mask;
         public static implicit operator LayerMask(int v) => new LayerMask { mask = v };
-
-        /// <summary>Layer index by name; a name not met before gets the next free user layer (8 and up).</summary>
-        public static int NameToLayer(string layerName)
-        {
-            if (string.IsNullOrEmpty(layerName)) return -1;
-            int i = names.IndexOf(layerName);
-            if (i >= 0) return i;
-            if (names.Count >= 32) return -1;
-            names.Add(layerName);
-            return names.Count - 1;
-        }
-        public static string LayerToName(int layer) => layer >= 0 && layer < names.Count ? names[layer] : "";
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-            return m;
-        }
     }
 }

@@ -10,23 +10,10 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine, null);
         public Coroutine StartCoroutine(IEnumerator<float> routine) => Host.StartCoroutine(this, routine, null);
-        public Coroutine StartCoroutine(string methodName, object value = null)
-        {
-            object r = Host.Call(this, methodName, value, value != null);
-            return r is IEnumerator e ? Host.StartCoroutine(this, e, methodName) : null;
-        }
         public void StopCoroutine(Coroutine routine) { if (routine != null) Host.StopCoroutines(c => c == routine); }
-        public void StopCoroutine(IEnumerator routine) => Host.StopCoroutines(c => c.routine == routine);
-        public void StopCoroutine(string methodName) => Host.StopCoroutines(c => c.owner == this && c.method == methodName);
         public void StopAllCoroutines() => Host.StopCoroutines(c => c.owner == this);
 
         public void Invoke(string methodName, float time) => Host.invokes.Add(new Host.Invocation { mb = this, method = methodName, due = Time.time + time, repeat = -1 });
-        public void InvokeRepeating(string methodName, float time, float repeatRate) =>
-            Host.invokes.Add(new Host.Invocation { mb = this, method = methodName, due = Time.time + time, repeat = repeatRate });
-        public void CancelInvoke() => Host.invokes.RemoveAll(i => i.mb == this);
-        public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => i.mb == this && i.method == methodName);
-        public bool IsInvoking(string methodName) => Host.invokes.Exists(i => i.mb == this && i.method == methodName);
-        public bool IsInvoking() => Host.invokes.Exists(i => i.mb == this);
 
         public static void print(object message) => Debug.Log(message);
     }
@@ -39,14 +26,7 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal float seconds;
-        public WaitForSecondsRealtime(float time) { seconds = time; }
-    }
-
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public sealed class Coroutine : YieldInstruction
     {
@@ -54,7 +34,7 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal string method;
         internal bool done;
-        internal int kind;        // 0 next frame, 1 scaled time, 2 real time, 3 end of frame, 4 another coroutine
+        internal int kind;        // 0 next frame, 1 scaled time, 3 end of frame, 4 another coroutine
         internal float until;
         internal int frame;
         internal Coroutine waitFor;

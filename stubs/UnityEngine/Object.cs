@@ -1,5 +1,4 @@
 // Stand-in for Unity's Object (UnityEngine): fake null, Instantiate (hierarchy clone), Destroy, Find.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -36,7 +35,6 @@ namespace UnityEngine
             if (t > 0f || Host.inFrame) Host.pendingDestroy.Add((obj, Time.time + t));
             else Host.DestroyNow(obj);
         }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Host.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -53,10 +51,7 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object => new List<T>(Host.FindAll<T>()).ToArray();
 
         // --- instantiate ---
-        public static T Instantiate<T>(T original) where T : Object => Host.Clone(original, null, false, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Host.Clone(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
-            Host.Clone(original, parent, worldPositionStays, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             Host.Clone(original, null, true, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>

@@ -5,12 +5,11 @@ namespace XftWeapon
 {
     public class XWeaponTrail : MonoBehaviour
     {
-        public bool Initialized { get; private set; }
         /// <summary>True while the trail shows (after Activate, until Deactivate or the end of StopSmoothly's fade).</summary>
         public bool Active { get; private set; }
         float fadeLeft = -1f;
 
-        public void Init() { Initialized = true; }
+        public void Init() { }
         public void Activate() { Active = true; fadeLeft = -1f; }
         public void Deactivate() { Active = false; fadeLeft = -1f; }
         public void StopSmoothly(float fadeTime) { if (Active) fadeLeft = fadeTime; }

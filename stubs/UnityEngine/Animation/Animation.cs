@@ -26,7 +26,6 @@ namespace UnityEngine
 
         public bool Play(string animation) { playing = this[animation].name; return true; }
         public void CrossFade(string animation) => Play(animation);
-        public bool IsPlaying(string name) => playing == name;
 
         protected internal override void AfterClone(Component source)
         {

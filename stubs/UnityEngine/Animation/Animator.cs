@@ -73,8 +73,6 @@ namespace UnityEngine
 
             public Transition IfBool(string parameter, bool value) { conds.Add((0, parameter, value ? 1f : 0f)); return this; }
             public Transition IfTrigger(string parameter) { conds.Add((1, parameter, 1f)); return this; }
-            public Transition IfGreater(string parameter, float value) { conds.Add((2, parameter, value)); return this; }
-            public Transition IfLess(string parameter, float value) { conds.Add((3, parameter, value)); return this; }
 
             internal bool Holds(Animator a, float time)
             {
@@ -127,8 +125,6 @@ namespace UnityEngine
             if (l.def == null) l.def = s;
             return s;
         }
-
-        public void SetDefaultState(string name, int layer = 0) => layers[layer].def = Find(layers[layer], name);
 
         public Transition AddTransition(string from, string to, int layer = 0, float exitTime = 0f)
         {
@@ -248,7 +244,7 @@ namespace UnityEngine
         {
             Layer l = layers[i];
             State s = l.current;
-            return s == null ? default : new AnimatorStateInfo { name = s.name, layerName = l.name, normalizedTime = l.time, length = s.length, loop = s.loop };
+            return s == null ? default : new AnimatorStateInfo { name = s.name, layerName = l.name, normalizedTime = l.time };
         }
 
         Layer At(int layer)

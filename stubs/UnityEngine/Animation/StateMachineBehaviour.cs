@@ -18,9 +18,6 @@ namespace UnityEngine
 
         /// <summary>Loops counted in the integer part.</summary>
         public float normalizedTime { get; internal set; }
-        /// <summary>Seconds of one loop of the state at speed 1.</summary>
-        public float length { get; internal set; }
-        public bool loop { get; internal set; }
 
         /// <summary>"State" or "Layer.State".</summary>
         public bool IsName(string n) => n == name || n == layerName + "." + name;

@@ -6,8 +6,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
     [Serializable]
     public abstract class UnityEventBase
@@ -17,7 +15,6 @@ namespace UnityEngine.Events
         protected void Add(Delegate d) { if (d != null) calls.Add(d); }
         protected void Remove(Delegate d) { int i = calls.LastIndexOf(d); if (i >= 0) calls.RemoveAt(i); }
         public void RemoveAllListeners() => calls.Clear();
-        public int GetPersistentEventCount() => calls.Count;
         protected Delegate[] Snapshot() => calls.ToArray();
 
         /// <summary>A copy for a clone: listeners on objects of the cloned hierarchy point at their clones.</summary>
@@ -42,15 +39,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 a) { foreach (Delegate d in Snapshot()) ((UnityAction<T0>)d)(a); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
-        public void Invoke(T0 a, T1 b) { foreach (Delegate d in Snapshot()) ((UnityAction<T0, T1>)d)(a, b); }
     }
 }

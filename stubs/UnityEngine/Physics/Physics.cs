@@ -7,9 +7,7 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public float distance;
         public Collider collider;
-        public Transform transform => collider != null ? collider.transform : null;
     }
 
     public static class Physics
@@ -115,7 +113,7 @@ namespace UnityEngine
                 if (t >= 0 && t <= best)
                 {
                     best = t;
-                    hitInfo = new RaycastHit { point = origin + d * t, distance = t, collider = s.c };
+                    hitInfo = new RaycastHit { point = origin + d * t, collider = s.c };
                 }
             }
             return hitInfo.collider != null;
