@@ -125,7 +125,7 @@ public class MakingWindow : BasicWindow
 
     public void ExitMaking()
     {
-        WindowMgr.Instance.Open((int)WindowName.SkillSelectWindow, false);
+        WindowMgr.Instance.Open((int)WindowName.ChoiceWindow, false);
     }
 
     public void OpenMakingPopUp(int coreId)

@@ -94,6 +94,15 @@ public class CombatTests : GameTest
         Assert.Contains("Time STOPPED gauge=7.97/10", screen);   // 2 a second
         Assert.Contains("TimeStopGauge fill=0.8", screen);
 
+        // It keeps its facing: a swing from behind is a back attack, 10 power deals 15.
+        Vector3 front = P.transform.position;
+        P.transform.position = soldier.transform.position + new Vector3(0, 0, 4f);   // round behind it
+        Play("wait 0.2");
+        P.transform.position = soldier.transform.position + new Vector3(0, 0, 1.6f);
+        Play("wait 0.1", "press Attack", "wait 0.4");
+        Assert.Equal(45f, soldier.enemyCurrentHealth);
+        P.transform.position = front;
+
         Play("press Stop", "wait 0.5");
         Assert.False(StageTimeManager.Instance.timeState);
         Assert.False(P.timeStopEffects.activeSelf);

@@ -22,10 +22,10 @@ namespace UnityEngine.AI
             return true;
         }
 
-        /// <summary>Each frame (scaled time): a straight step on x/z, facing the way it walks; it takes whole steps and stops once within stoppingDistance.</summary>
+        /// <summary>Each frame (scaled time): a straight step on x/z, facing the way it walks; it takes whole steps and stops once within stoppingDistance; at speed 0 it neither steps nor turns.</summary>
         void Step(float dt)
         {
-            if (!hasPath || isStopped) return;
+            if (!hasPath || isStopped || speed <= 0f) return;
             Vector3 pos = transform.position, to = target - pos;
             to.y = 0f;
             float dist = to.magnitude;
