@@ -235,6 +235,7 @@ public static partial class Scenes
         boss.fieldHitBox = view;
         ctrl.raycastCol = view;
         var box = Go("BoxHit", g.transform, new Vector3(0, 1, 2), false);
+        box.layer = EnemyAttackLayer;
         Box(box, Vector3.one, default, true);
         box.AddComponent<EnemyAttack>().attackType = AttackTriggerType.Normal;
         boss.boxHitActive = box;

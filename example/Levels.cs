@@ -26,12 +26,11 @@ public static partial class Scenes
         Host.LoadScene(scene);
     }
 
-    /// <summary>Scenes without a level hide the player, camera and controls, as the title exit does.</summary>
+    /// <summary>Scenes without a level hide the player and controls, as the title exit does.</summary>
     static void HideGlobal()
     {
         var gm = GlobalManager.Instance;
         gm.playerObj.gameObject.SetActive(false);
-        gm.cameraObj.gameObject.SetActive(false);
         foreach (var group in new[] { gm.globalGroup, gm.controllerGroup })
         {
             group.cg.alpha = 0f;
@@ -210,6 +209,10 @@ public static partial class Scenes
         var sparks = Go("Sparks", root, new Vector3(3, 0, 6));
         sparks.AddComponent<ParticleSystem>();
         sparks.AddComponent<ParticleTimeStop>();
+        var crate = Go("Crate", root, new Vector3(-3, 0, 6));
+        Box(crate, Vector3.one, new Vector3(0, 0.5f, 0));
+        crate.AddComponent<Rigidbody>();
+        crate.AddComponent<HitTrigger>();   // an Obstacle: a swing pushes it
 
         var guard = Soldier("ShieldDummy", root, new Vector3(-8, 0, 12), AttackType.Unarmed, false, true);
         guard.GetComponent<HitTrigger>().blockDirection = HitTrigger.BlockHitDirection.All;
@@ -259,7 +262,9 @@ public static partial class Scenes
     static void BuildRewindDemo()
     {
         HideGlobal();
+        GlobalManager.Instance.cameraObj.gameObject.SetActive(false);   // the demo has its own camera
         var root = Go("RewindDemo", null, default, false).transform;
+        var fx = PrefabRoot("RewindPrefabs", false);
         var camGo = Go("DemoCamera", root, new Vector3(0, 8, -12));
         camGo.tag = "MainCamera";
         camGo.transform.rotation = Quaternion.Euler(30, 0, 0);
@@ -268,7 +273,8 @@ public static partial class Scenes
         Go("RewindManager", root).AddComponent<RewindManager>();
 
         var demo = Go("Demo", root).AddComponent<RewindDemoScene>();
-        demo.Cube = RewindCube("Cube", root, new Vector3(0, 0.5f, 0));
+        demo.Cube = RewindCube("Cube", fx, Vector3.zero);
+        RewindCube("Cube", root, new Vector3(0, 0.5f, 0));
         for (int i = 0; i < 3; i++) RewindCube("Cube", root, new Vector3(-4 + i * 4, 0.5f, 4));
         demo.CubeNoRig = Go("CubeNoRig", root, new Vector3(5, 1, 0));
         Box(demo.CubeNoRig, Vector3.one);

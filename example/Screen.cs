@@ -93,6 +93,8 @@ public static class Screen
         foreach (EnemyCharacter e in UnityEngine.Object.FindObjectsOfType<EnemyCharacter>())
             sb.AppendLine((e is BossAI ? "Boss " : "Enemy ") + e.name + " " + P(e.transform.position) + " " + e.enemyStats
                 + " hp=" + N(e.enemyCurrentHealth) + "/" + N(e.enemyMaxHealth));
+        foreach (HitTrigger h in UnityEngine.Object.FindObjectsOfType<HitTrigger>())
+            if (h.rigid != null && !h.rigid.isKinematic) sb.AppendLine("Obstacle " + h.name + " " + P(h.transform.position));
         foreach (BasicNPCInteraction n in UnityEngine.Object.FindObjectsOfType<BasicNPCInteraction>())
             sb.AppendLine("NPC " + n.name + " " + P(n.transform.position) + " " + npcState.GetValue(n) + " talk=" + n.interactionName
                 + (n.acceptableQuests.Count > 0 ? " offers=" + string.Join(",", n.acceptableQuests) : "")

@@ -43,6 +43,11 @@ public class CombatTests : GameTest
         Assert.Equal(1, Sound("Swing1"));
         var bar = Object.FindObjectsOfType<UIEnemyHealthBar>().Single(b => b.target == soldier.transform);
         Assert.Equal(soldier.enemyCurrentHealth / 60f, bar.fillSlider.fillAmount);
+
+        var crate = GameObject.Find("Crate").transform;   // an obstacle is pushed, not damaged
+        P.transform.position = crate.position + new Vector3(0, 0, -1.5f);
+        Play("wait 0.6", "press Attack", "wait 0.4");
+        Assert.True(Vector3.Distance(crate.position, new Vector3(-3, 0, 6)) > 0.2f, "pushed: " + crate.position);
     }
 
     [Fact]

@@ -7,9 +7,9 @@ using Xunit;
 
 /// <summary>
 /// Base of every test: a fresh world with its own saved data, the scenes built by the start's
-/// builders, and the start's typed commands.
+/// builders, and the start's typed commands. A test fails when the game logged an exception.
 /// </summary>
-public abstract class GameTest
+public abstract class GameTest : IDisposable
 {
     protected GameTest()
     {
@@ -27,4 +27,6 @@ public abstract class GameTest
     }
 
     protected static string ScreenText() => Screen.Text();
+
+    public void Dispose() => Assert.DoesNotContain(Host.Log, line => line.StartsWith("Exception:"));
 }

@@ -67,7 +67,7 @@ public class MenuTests : GameTest
         Assert.Contains("< 가드 코어 >이 완성됐어!", ScreenText());
         Assert.DoesNotContain("< 가드 코어 > | ", ScreenText());   // an owned core is not offered again
         Assert.True(PlayerPrefs.HasKey("ACHIEVEMENT_ID_PLACEHOLDER"));
-        Play("click MakingExit", "click Choice3", "click Choice3", "click Choice2", "wait 2");   // back to her choices, 작별한다
+        Play("click MakingExit", "click Choice3", "click Choice3", "click Choice2", "wait 5");   // back to her choices, 작별한다; idle bubbles show
         Assert.True(PlayerMovement.Instance.isActiveControl);
     }
 

@@ -111,6 +111,8 @@ public class MiscTests : GameTest
         Assert.Equal(5, manager.RewUnits.Count);
         Play("mouse 640 360", "key D", "key E", "wait 0.1");   // an explosion after a removal
         Assert.Equal(4, manager.RewUnits.Count);
+        Play("key Q", "wait 0.1");   // the centre cube is gone; Q still makes one
+        Assert.Equal(5, manager.RewUnits.Count);
     }
 
     [Fact]
