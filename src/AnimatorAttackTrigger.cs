@@ -81,13 +81,12 @@ public class AnimatorAttackTrigger : StateMachineBehaviour
             animator.SetBool("EnableAttackMotionSkip", true);
         }
 
-        // When isMoveStop is false this path still sets moveEnable to false on every frame the
-        // state is active.
+        // Only a move-stop state locks movement, until activeMoveTime.
         if(stateInfo.normalizedTime > activeMoveTime && isMoveStop) // 이동 스탑
         {
             PlayerMovement.Instance.moveEnable = true;
         }
-        else
+        else if (isMoveStop)
         {
             PlayerMovement.Instance.moveEnable = false;
         }
@@ -124,6 +123,7 @@ public class AnimatorAttackTrigger : StateMachineBehaviour
         animator.SetBool("EnableAttackMotionSkip", false);
 
         isRotDisable = false;
+        isTrailStart = false;
 
         if (isLastAttack)
         {

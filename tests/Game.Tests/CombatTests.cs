@@ -51,6 +51,19 @@ public class CombatTests : GameTest
     }
 
     [Fact]
+    public void AnAttackStateWithoutMoveStopLeavesWalkingFree()
+    {
+        StageAt(0, 5);
+        P.anim.AddState("FreeSwing", 0.6f, false, P.AttackLayer)
+            .AddBehaviour(new AnimatorAttackTrigger { startTrailTime = 0.2f, DisableTrailTime = 0.6f, activeMoveTime = 0.8f });
+        P.anim.Play("FreeSwing", P.AttackLayer);
+        Play("move 0 1", "wait 0.4", "release");
+        Assert.True(P.transform.position.z > 6f, "walks while swinging: " + P.transform.position);
+        Play("wait 0.5", "move 0 1", "wait 0.4", "release");
+        Assert.True(P.transform.position.z > 7.5f, "walks after it: " + P.transform.position);
+    }
+
+    [Fact]
     public void GuardsShowALabelAndABackAttackHitsHarder()
     {
         StageAt(-8f, 10.5f);   // facing the all-round guard dummy
