@@ -503,9 +503,8 @@ public class PlayerMovement : PlayerStats
 
     bool DownHitCondition()
     {
-        // Parsed as (!isDown && !isSuperEvade) || isDead, so a dead player still passes this
-        // check.
-        if (!isDown && !isSuperEvade|| isDead)
+        // A dead player takes no knockdown.
+        if (!isDown && !isSuperEvade && !isDead)
         {
             return true;
         }

@@ -261,6 +261,21 @@ public class CombatTests : GameTest
     }
 
     [Fact]
+    public void TwoSwordsInOneStepKillOnce()
+    {
+        Boot("Stage1");
+        var first = Enemy("Soldier");   // a second soldier beside it swings at the same moment
+        first.transform.position = new Vector3(-0.6f, 0, 16);
+        Object.Instantiate(first.gameObject, new Vector3(0.6f, 0, 16), first.transform.rotation);
+        Play("wait 0.5", "move 0 1", "wait 2.1", "release");
+        P.currentHealth = 5f;
+        Play("wait 2.5");
+        Assert.True(P.isDead);
+        Assert.Equal(-3f, (float)P.currentHealth);
+        Assert.Contains("HitCount: \"1\"", ScreenText());
+    }
+
+    [Fact]
     public void ArmorLowersTheHitAndAKnockDownTakesControlUntilRecovery()
     {
         WalkToSoldier();
