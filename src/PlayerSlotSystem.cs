@@ -34,6 +34,8 @@ public class PlayerSlotSystem : MonoBehaviour
 
     bool isCountStack;
 
+    CoroutineHandle coolTimeRoutine;
+
     private void OnEnable()
     {
 
@@ -62,8 +64,9 @@ public class PlayerSlotSystem : MonoBehaviour
         }
 
         // While timeState is true the composing option's stack flag is used, otherwise the normal
-        // option's flag; the stack count is refilled to its maximum either way.
-        if(StageTimeManager.Instance.timeState) // 이 스톱일때임
+        // option's flag (also without a time manager); the stack count is refilled to its maximum
+        // either way.
+        if(StageTimeManager.Instance != null && StageTimeManager.Instance.timeState) // 이 스톱일때임
         {
             if(GlobalSkillManager.Instance.activeSkillData[PlayerMovement.Instance.pSkill.playerActiveSkill[index].activeSkillIndexID].composingSkillOption.isStackSkill)
             {
@@ -222,7 +225,8 @@ public class PlayerSlotSystem : MonoBehaviour
     }
     public void SetCoolTime(float _t)
     {
-        Timing.RunCoroutine(CoolTIme(_t));
+        Timing.KillCoroutines(coolTimeRoutine);
+        coolTimeRoutine = Timing.RunCoroutine(CoolTIme(_t));
     }
 
     /// <summary>

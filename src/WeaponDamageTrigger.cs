@@ -22,6 +22,9 @@ public class WeaponDamageTrigger : MonoBehaviour
     // 넉백력 변수
     private float triggerForcePower = 0.0f;
 
+    // 트리거 해제 타이머
+    private CoroutineHandle triggerTimer;
+
     // 넉백력 접근을 위한 프로퍼티
     public float GetForcePower
     {
@@ -44,8 +47,14 @@ public class WeaponDamageTrigger : MonoBehaviour
         // Turned on again each time, since the timer below turns it off after disableTriggerTime
         // seconds.
         col.enabled = true;
-        Timing.RunCoroutine(this.TriggerTime());
+        triggerTimer = Timing.RunCoroutine(this.TriggerTime());
     } // OnEnable
+
+    private void OnDisable()
+    {
+        // The next enable starts a fresh timer, so this one must not cut that window short.
+        Timing.KillCoroutines(triggerTimer);
+    } // OnDisable
 
     // 공격 설정하는 메서드
     public void SetAttackTrigger(int _damage, float _force)
