@@ -248,8 +248,7 @@ public class PlayerMovement : PlayerStats
             return isMove;
         }
 
-        // Ignored while control is off, so ControlState sets isActiveControl first to let the new
-        // value through.
+        // Ignored while control is off; ControlState sets the flags itself.
         set
         {
             if (!isActiveControl) return;
@@ -329,6 +328,15 @@ public class PlayerMovement : PlayerStats
         StageTimeManager.Instance.pauseStart += TimeStartEvent;
         StageTimeManager.Instance.pauseStop += TimeStopEvent;
     }
+
+    void OnDestroy()
+    {
+        if (StageTimeManager.Instance != null)
+        {
+            StageTimeManager.Instance.pauseStart -= TimeStartEvent;
+            StageTimeManager.Instance.pauseStop -= TimeStopEvent;
+        }
+    }
     #endregion
 
     public void PlayerStatRecovery()
@@ -367,8 +375,8 @@ public class PlayerMovement : PlayerStats
     public void ControlState(bool _stat)
     {
         isActiveControl = _stat;
-        moveEnable = _stat;
-        rotEnable = _stat;
+        isMove = _stat;
+        isRot = _stat;
         playerX = 0;
         playerZ = 0;
         // Start sets pos to forward; this clears it to zero, which also stops roll movement until
@@ -395,9 +403,8 @@ public class PlayerMovement : PlayerStats
         if (moveEnable && !MoveCondition())
         {
             anim.SetFloat("RunSpeed", pos.magnitude, 0.15f, Time.deltaTime);
-            // smoothDeltaTime is used inside FixedUpdate, so the step follows the smoothed frame
-            // time, not the physics step.
-            transform.Translate(pos * playerSpeed * Time.smoothDeltaTime, Space.World);
+            // Called from FixedUpdate, so deltaTime is the physics step.
+            transform.Translate(pos * playerSpeed * Time.deltaTime, Space.World);
             isMoveing = true;
             anim.SetBool("IsMove", true);
         }
@@ -408,9 +415,9 @@ public class PlayerMovement : PlayerStats
             // last facing.
             if (pos == Vector3.zero) return;
 
-            // Slerps from the root's rotation, not the model's, so the blend does not build up
-            // across steps.
-            model.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(pos), playerRotationSpeed * Time.deltaTime);
+            // Slerps from the model's own rotation, so it turns fully to face the input over a few
+            // steps.
+            model.rotation = Quaternion.Slerp(model.rotation, Quaternion.LookRotation(pos), playerRotationSpeed * Time.deltaTime);
         }
     }
 
@@ -421,9 +428,9 @@ public class PlayerMovement : PlayerStats
 
         if (anim.GetBool("RollMove"))
         {
-            if (pos == Vector3.zero) return;
             // Without Space.World this moves along local axes, unlike the walk translation.
-            transform.Translate(pos.normalized * playerRollSpeed * Time.deltaTime);
+            if (pos != Vector3.zero)
+                transform.Translate(pos.normalized * playerRollSpeed * Time.deltaTime);
         }
 
         #region Playing Position Reset Y is minus
@@ -531,17 +538,21 @@ public class PlayerMovement : PlayerStats
     #region Player Level & Exp Action
 
     /// <summary>
-    /// Leftover exp carries over, and one large gain can raise several levels in the loop.
+    /// Leftover exp carries over, and one large gain can raise several levels in the loop, up to
+    /// playerMaxLevel.
     /// </summary>
     public override void GetExp(ObscuredFloat exp)
     {
         currentExp += exp;
         previousLevel = playerLevel;
+        // Each level reached adds its own bonus, so the bonuses use the sum of those levels.
+        int levelSum = 0;
 
-        while (currentExp >= nextExp)
+        while (currentExp >= nextExp && playerLevel < playerMaxLevel)
         {
             pSkill.skillPoints++;
             playerLevel++;
+            levelSum += playerLevel;
             currentExp -= nextExp;
 
             // The cost grows by five times the new level; from 100, reaching level 3 makes the
@@ -552,15 +563,15 @@ public class PlayerMovement : PlayerStats
         if(playerLevel != previousLevel)
         {
             // The preview text is built before the stats change, so it shows old and new values.
-            GlobalManager.Instance.powerStatText.text = string.Format("Power {0} -> <color=red>{1}</color>", playerpower, playerpower + playerLevel);
+            GlobalManager.Instance.powerStatText.text = string.Format("Power {0} -> <color=red>{1}</color>", playerpower, playerpower + levelSum);
             GlobalManager.Instance.armorStatText.text = string.Format("Armor {0} -> <color=red>{1}</color>", playerArmor, Mathf.FloorToInt(playerLevel / 2));
-            GlobalManager.Instance.healthStatText.text = string.Format("Health {0} -> <color=red>{1}</color>", maxHealth, maxHealth + playerLevel * 5);
+            GlobalManager.Instance.healthStatText.text = string.Format("Health {0} -> <color=red>{1}</color>", maxHealth, maxHealth + levelSum * 5);
 
-            playerpower += playerLevel;
+            playerpower += levelSum;
             // Integer division happens before FloorToInt, so level 7 gives armor 3; this sets
             // armor outright rather than adding to it.
             playerArmor = Mathf.FloorToInt(playerLevel / 2);
-            maxHealth += playerLevel * 5;
+            maxHealth += levelSum * 5;
         }
     }
 
@@ -695,8 +706,7 @@ public class PlayerMovement : PlayerStats
 
     public void GetDamage(float _damage = 0f)
     {
-        // Armor is subtracted, but the popup shows the raw damage, unlike PopUpDamageText
-        // elsewhere.
+        // Armor is subtracted, and the popup shows the damage after armor, as PopUpDamageText does.
         currentHealth -= Mathf.Max((_damage - playerArmor), 0f);
         ReFreshUI();
 
@@ -705,7 +715,7 @@ public class PlayerMovement : PlayerStats
         {
             UIDamageLabel damageUI = PathologicalGames.PoolManager.Pools["UI"].Spawn(GlobalManager.Instance.defaultDamageTextUI).GetComponent<UIDamageLabel>();
             damageUI.MoveTarget(transform.position + damageUIOffset);
-            damageUI.uiText.text = _damage.ToString();
+            damageUI.uiText.text = Mathf.Max((_damage - playerArmor), 0f).ToString();
         }
            
         if (currentHealth <= 0)

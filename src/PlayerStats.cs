@@ -63,12 +63,14 @@ public abstract class PlayerStats :MonoBehaviour
 
         currentExp = currentExp + exp;
         previousLevel = playerLevel;
+        int levelSum = 0;
 
-        // Can raise several levels from one gain. From level 1 with nextExp 5, gaining 12 gives
-        // level 2 with 7 left over, then nextExp becomes 15.
-        while (currentExp >= nextExp)
+        // Can raise several levels from one gain, up to playerMaxLevel. From level 1 with nextExp
+        // 5, gaining 12 gives level 2 with 7 left over, then nextExp becomes 15.
+        while (currentExp >= nextExp && playerLevel < playerMaxLevel)
         {
             playerLevel += 1;
+            levelSum += playerLevel;
             currentExp -= nextExp;
             nextExp = nextExp + (playerLevel * 5);
         }
@@ -78,17 +80,17 @@ public abstract class PlayerStats :MonoBehaviour
         {
             // The texts are built before the stats change, so each line shows the old value and
             // then the new one.
-            GlobalManager.Instance.powerStatText.text = string.Format("Power {0} -> <color=red>{1}</color>" ,playerpower , playerpower + playerLevel);
+            GlobalManager.Instance.powerStatText.text = string.Format("Power {0} -> <color=red>{1}</color>" ,playerpower , playerpower + levelSum);
             // Armor is replaced rather than added to; integer division makes it the level halved
             // and rounded down, for example level 5 gives 2.
             GlobalManager.Instance.armorStatText.text = string.Format("Armor {0} -> <color=red>{1}</color>", playerArmor , Mathf.FloorToInt(playerLevel / 2));
-            GlobalManager.Instance.healthStatText.text = string.Format("Health {0} -> <color=red>{1}</color>", maxHealth , maxHealth + (playerLevel * 5));
+            GlobalManager.Instance.healthStatText.text = string.Format("Health {0} -> <color=red>{1}</color>", maxHealth , maxHealth + (levelSum * 5));
 
 
-            // The bonuses use only the final level, even when several levels were gained at once.
-            playerpower += playerLevel;
+            // Each level gained adds its own bonus, also when several were gained at once.
+            playerpower += levelSum;
             playerArmor = Mathf.FloorToInt(playerLevel / 2);
-            maxHealth += (playerLevel * 5);
+            maxHealth += (levelSum * 5);
 
         }
 

@@ -142,14 +142,16 @@ public class BossAndStageTests : GameTest
         string screen = ScreenText();
         Assert.DoesNotContain("공장 관리자", screen);   // the health bar went back to its pool
         Assert.Contains("EXP + 100", screen);
-        // 100 exp from level 1 (costs 5, 15, 30, 50): level 5, stats raised once by the final level.
+        // 100 exp from level 1 (costs 5, 15, 30, 50): level 5, each level gained adds its bonus (2+3+4+5).
         Assert.Equal(5, (int)P.playerLevel);
         Assert.Equal(0f, (float)P.currentExp);
         Assert.Equal(75f, (float)P.nextExp);
         Assert.Equal(5, P.pSkill.skillPoints);
-        Assert.Contains("PowerUp: \"Power 10 -> 15\"", screen);
+        Assert.Contains("PowerUp: \"Power 10 -> 24\"", screen);
         Assert.Contains("ArmorUp: \"Armor 0 -> 2\"", screen);
-        Assert.Contains("HealthUp: \"Health 100 -> 125\"", screen);
+        Assert.Contains("HealthUp: \"Health 100 -> 170\"", screen);
+        Assert.Equal(24, (int)P.playerpower);
+        Assert.Equal(170f, (float)P.maxHealth);
         Assert.Contains("[SkillPoint]", screen);
     }
 
@@ -205,8 +207,8 @@ public class BossAndStageTests : GameTest
 
         Play("click Menu", "wait 0.2");
         string screen = ScreenText();
-        Assert.Contains("Power: \"18 (+5)\"", screen);     // 10 + level 3, and the core's 5
-        Assert.Contains("Health: \"115 (+0)\"", screen);
+        Assert.Contains("Power: \"20 (+5)\"", screen);     // 10 + levels 2 and 3, and the core's 5
+        Assert.Contains("Health: \"125 (+0)\"", screen);
         Assert.Contains("Armor: \"1 (+0)\"", screen);
     }
 }

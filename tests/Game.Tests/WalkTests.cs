@@ -16,7 +16,7 @@ public class WalkTests : GameTest
         Play("move 1 0", "wait 1", "release");
         var player = PlayerMovement.Instance;
         Assert.True(player.transform.position.x > 1f, "player walked right: " + player.transform.position);
-        Assert.True(Vector3.Dot(player.model.forward, Vector3.right) > 0.9f, "player turned right");
+        Assert.True(Vector3.Dot(player.model.forward, Vector3.right) > 0.999f, "player turned fully right: " + player.model.forward);
         Assert.True(Cam.transform.position.x > camStart.x + 1f, "camera followed");
     }
 
