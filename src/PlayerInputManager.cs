@@ -67,9 +67,9 @@ public class PlayerInputManager : MonoBehaviour {
         playerJoystick.onMoveStart.RemoveListener(MoveStart);
         playerJoystick.onMoveEnd.RemoveListener(MoveEnd);
         attackButton.onDown.RemoveListener(AttackOn);
-        // CheckTimeStopOneTime is not removed here, so enabling again while the key is still
-        // absent adds it a second time.
         stopButton.onDown.RemoveListener(TimeStopDown);
+        // OnEnable adds it again while the key is still absent.
+        stopButton.onDown.RemoveListener(CheckTimeStopOneTime);
     }
 
     void MoveStart()
