@@ -706,7 +706,7 @@ public class PlayerMovement : PlayerStats
 
     public void GetDamage(float _damage = 0f)
     {
-        // Armor is subtracted, and the popup shows the damage after armor, as PopUpDamageText does.
+        // Armor is subtracted, and the popup shows the damage after armor.
         currentHealth -= Mathf.Max((_damage - playerArmor), 0f);
         ReFreshUI();
 
