@@ -60,7 +60,8 @@ public class TextJsonData : MonoBehaviour
 
     void OnDestroy()
     {
-        instance = null;
+        if (instance == this)
+            instance = null;
     }
 
     void JsonDialougeToDict()

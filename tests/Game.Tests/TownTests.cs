@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -200,6 +201,32 @@ public class TownTests : GameTest
         Assert.Contains(21001, PlayerMovement.Instance.pInventory.coreInventory);            // ids from 21000: a core
         Assert.Equal(0, PlayerMovement.Instance.pInventory.GetItemCount(21001));
         Assert.Contains("공장에서 돌아왔구나!", Npc(0).randomDialouge);                         // Tq_stage1_done's NPC set
+    }
+
+    [Fact]
+    public void NewerQuestManagerAndTablesTakeOverFromTheOlder()
+    {
+        Boot("Town");
+        Play("wait 0.5");
+        // A second set wakes, as a scene holding them brings it; its Awake destroys the older ones at
+        // the end of that frame.
+        var old = TextJsonData.Instance;
+        var g = new GameObject("Managers");
+        g.SetActive(false);
+        var data = g.AddComponent<TextJsonData>();
+        (data.textDialougeData, data.textChoiceData, data.textQuestData) = (old.textDialougeData, old.textChoiceData, old.textQuestData);
+        (data.textStageData, data.textNpcsData, data.textItemsData) = (old.textStageData, old.textNpcsData, old.textItemsData);
+        g.AddComponent<NPCMgr>();
+        var quests = g.AddComponent<QuestMgr>();
+        quests.stackUI = Quests.stackUI;
+        IEnumerator Wake() { yield return null; g.SetActive(true); }       // inside a frame, as a scene wakes
+        WindowMgr.Instance.StartCoroutine(Wake());
+        Play("wait 0.5");
+        Assert.Same(data, TextJsonData.Instance);
+        Assert.Same(quests, Quests);
+        TalkToElla();
+        Assert.Contains("엘라", ((TalkBoxWindow)Window(WindowName.TalkWindow)).rightTitle.text);
+        Assert.Contains("TmeetElla", quests.triggers);
     }
 
     // ---------- job 10: trigger zones ----------
