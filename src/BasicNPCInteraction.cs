@@ -45,7 +45,8 @@ public class BasicNPCInteraction : Interaction {
     }
 
     /// <summary>
-    /// camPivot is only assigned after this one-second wait.
+    /// camPivot is assigned after this one-second wait; an interaction before then looks it up
+    /// itself.
     /// </summary>
     IEnumerator Delay() {
         yield return new WaitForSeconds(1f);
@@ -96,6 +97,7 @@ public class BasicNPCInteraction : Interaction {
             WindowMgr.Instance.InteractionStart();
         }
 
+        if (camPivot == null) camPivot = Camera.main.GetComponent<CamPivotChanger>();
         camPivot.SetVirtualCam(cameraSide, npcPivot);
         var choiceWindow = WindowMgr.Instance.GetWindow((int)WindowName.ChoiceWindow) as ChoicesWindow;
         var addWindow = WindowMgr.Instance.GetWindow((int)WindowName.AdditionalWindow) as AdditionalChoiceWindow;

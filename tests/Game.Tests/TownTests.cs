@@ -109,6 +109,22 @@ public class TownTests : GameTest
         Assert.False(choice.gameObject.activeSelf);
     }
 
+    [Fact]
+    public void TalkRightAfterTheTownLoadsTurnsTheCamera()
+    {
+        Boot("Town");
+        Quests.AddTrigger("TmeetElla");
+        Quests.AddTrigger("Tq_first_done");
+        Play("wait 0.5");
+        Quests.AcceptQuest("Q_Stage1");
+        Quests.AddTrigger("TstageClear_01");
+        Quests.CheckQuestComplete();
+        // The town starts the player by the commander; the talk comes within its first second.
+        Play("load Town", "move 0 1", "wait 0.4", "release", "press Interact", "wait 1.5");
+        Assert.Equal(CamSide.Right, Camera.main.GetComponent<CamPivotChanger>().currentState);
+        Assert.Contains("Title: \"공장 지역 탈환\"", ScreenText());
+    }
+
     // ---------- job 9: quests ----------
 
     [Fact]
