@@ -155,12 +155,13 @@ public class TalkBoxWindow : InteractionableWindow
         else
         {
             index++;
-            // The last entry is never typed as a line. Its name, talk and name2 are handed to
-            // SwitchWindow instead, so a three-entry dialogue shows entries 0 and 1 and ends on
-            // entry 2.
+            // The last entry is never typed as a line unless it is the only one. Its name, talk
+            // and name2 are handed to SwitchWindow instead, so a three-entry dialogue shows
+            // entries 0 and 1 and ends on entry 2, and a one-entry dialogue shows and ends on
+            // entry 0.
             if (index >= dialogue.Length - 1)
             {
-                TalkingInfo finalInfo = dialogue[index];
+                TalkingInfo finalInfo = dialogue[dialogue.Length - 1];
                 index = 0;
                 dialogue = null;
 

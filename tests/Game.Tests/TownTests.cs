@@ -125,6 +125,18 @@ public class TownTests : GameTest
         Assert.Contains("Title: \"공장 지역 탈환\"", ScreenText());
     }
 
+    [Fact]
+    public void OneLineTalkEndsOnATap()
+    {
+        Boot("Town");
+        GameObject.Find("SquareZone").GetComponent<TriggerField>().dialogueKey = "Call_Town";   // a talk of one line
+        Play("wait 0.5", "move -1 0", "wait 1.2", "release", "wait 2");
+        Assert.Contains("TalkBox: \"저기! 정비소는 광장 왼쪽이야.\"", ScreenText());
+        Play("tap", "wait 2");
+        Assert.False(Window(WindowName.TalkWindow).gameObject.activeSelf);
+        Assert.True(PlayerMovement.Instance.isActiveControl);
+    }
+
     // ---------- job 9: quests ----------
 
     [Fact]
