@@ -66,11 +66,11 @@ public class CameraController : MonoBehaviour{
 			return;
 		}		
 
-		// Lerp factor is smoothing * smoothDeltaTime; with smoothing 5 and 0.02 s the camera
+		// Lerp factor is smoothing * fixedDeltaTime; with smoothing 5 and 0.02 s the camera
 		// covers 10% of the gap per step.
-		camPosition.x = Mathf.Lerp(lastPosition.x, cameraTarget.transform.position.x + offsetWidth,smoothing * Time.smoothDeltaTime);
-		camPosition.y = Mathf.Lerp(lastPosition.y, cameraTarget.transform.position.y + offsetHeight,smoothing * Time.smoothDeltaTime);			
-		camPosition.z = Mathf.Lerp(lastPosition.z, cameraTarget.transform.position.z + offsetDistance,smoothing * Time.smoothDeltaTime);
+		camPosition.x = Mathf.Lerp(lastPosition.x, cameraTarget.transform.position.x + offsetWidth,smoothing * Time.fixedDeltaTime);
+		camPosition.y = Mathf.Lerp(lastPosition.y, cameraTarget.transform.position.y + offsetHeight,smoothing * Time.fixedDeltaTime);			
+		camPosition.z = Mathf.Lerp(lastPosition.z, cameraTarget.transform.position.z + offsetDistance,smoothing * Time.fixedDeltaTime);
 			
 		if(following){
 			transform.position = camPosition;
