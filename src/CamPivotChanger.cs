@@ -36,7 +36,10 @@ public class CamPivotChanger : MonoBehaviour
 
     void OffBrain()
     {
-        // offCor is kept so SetVirtualCam and ChangePivot can cancel a pending shutdown.
+        // offCor is kept so SetVirtualCam and ChangePivot can cancel a pending shutdown; a newer
+        // shutdown replaces a pending one, so only one is ever left to cancel.
+        if (offCor != null)
+            this.StopCoroutine(offCor);
         offCor = this.StartCoroutine(OffBrainCor());
     }
 

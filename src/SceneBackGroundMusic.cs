@@ -34,11 +34,12 @@ public class SceneBackGroundMusic : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// The one-frame wait lets the global audio manager finish setting up first; this path has no
-	/// null check.
+	/// The one-frame wait lets the global audio manager finish setting up first.
 	/// </summary>
 	IEnumerator<float> Setup(){
 		yield return Timing.WaitForOneFrame;
-		GlobalAudioManager.Instance.PlayBGMSound(useFade, startDelay, fadeDuration, sceneBGM);			
+		if(GlobalAudioManager.Instance != null){
+			GlobalAudioManager.Instance.PlayBGMSound(useFade, startDelay, fadeDuration, sceneBGM);			
+		}
 	}
 }

@@ -37,17 +37,16 @@ public class SpeechBubbleWindows : BasicWindow
             }
             speechBubbles[index].target = target;
             speechBubbles[index].SetBody(text);
-            StartCoroutine(ActiveBubble());
+            StartCoroutine(ActiveBubble(index));
         }
     }
 
     /// <summary>
-    /// This reads index when it runs. Two bubbles opened in the same frame both activate the later
-    /// slot.
+    /// Takes the slot when opened, so two bubbles opened in the same frame each activate their own.
     /// </summary>
-    IEnumerator ActiveBubble()
+    IEnumerator ActiveBubble(int slot)
     {
         yield return new WaitForEndOfFrame();
-        speechBubbles[index].gameObject.SetActive(true);
+        speechBubbles[slot].gameObject.SetActive(true);
     }
 }

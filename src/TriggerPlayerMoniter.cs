@@ -24,7 +24,9 @@ public class TriggerPlayerMoniter : TriggerField {
             else {
                 StartCoroutine(StartCamAgain());
             }
-            // EndMoniter removes itself once the interaction ends.
+            // EndMoniter removes itself once the interaction ends; a repeated entry subscribes it
+            // only once.
+            WindowMgr.Instance.InteractionEnd -= EndMoniter;
             WindowMgr.Instance.InteractionEnd += EndMoniter;
             if (onMoniter) {
                 WindowMgr.Instance.OnMoniter();
