@@ -264,16 +264,16 @@ public static partial class Scenes
         return boss;
     }
 
-    /// <summary>Distances are squared, as BossAI compares them: basic swing within 4, jump 4..12, missile 6..30.</summary>
+    /// <summary>Chances out of 100: basic swing within 4 m and jump 4..12 m always, missile 6..30 m 80 %.</summary>
     static BossAI.BossPattern Patterns(BossAI boss, float cool)
     {
         return new BossAI.BossPattern
         {
             list = new[]
             {
-                Pattern(boss.BossBasicAttack, 0, 16, cool, 0, true),
-                Pattern(boss.BossSkillTypeA, 16, 144, cool * 2, 40, false),
-                Pattern(boss.BossSkillTypeB, 36, 900, cool * 2, 20, false),
+                Pattern(boss.BossBasicAttack, 0, 4, cool, 100, true),
+                Pattern(boss.BossSkillTypeA, 4, 12, cool * 2, 100, false),
+                Pattern(boss.BossSkillTypeB, 6, 30, cool * 2, 80, false),
             }
         };
     }

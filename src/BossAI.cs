@@ -86,7 +86,7 @@ public class BossAI : EnemyCharacter
                 {
                     if (!StageTimeManager.Instance.timeState)
                     {
-                        patternCurrentCoolTime -= Time.fixedDeltaTime;
+                        patternCurrentCoolTime -= Time.deltaTime;
                     }
 
                     yield return 0f;
@@ -284,7 +284,10 @@ public class BossAI : EnemyCharacter
         // this is done only for a boss that is still alive.
         if (!isDead)
         {
-            PoolManager.Pools["UI"].Despawn(bossHealthBar.transform);
+            if (bossHealthBar != null)
+            {
+                PoolManager.Pools["UI"].Despawn(bossHealthBar.transform);
+            }
             PlayerMovement.Instance.sensor.DestroySensorTarget(transform);
         }
 
@@ -669,14 +672,14 @@ public class BossAI : EnemyCharacter
                     if (bossPatternManager[PatternLevel].list[i].isUse && bossPatternManager[PatternLevel].list[i].IsOnePattern) { continue; }
 
                     //보스 패턴 공격 조건에 걸릴시
-                    float enemyTargetDistnace = (target.transform.position - this.transform.position).sqrMagnitude;
+                    float enemyTargetDistnace = (target.transform.position - this.transform.position).magnitude;
                     // A new roll is made for each pattern tried, not once per pass.
                     getChance = Random.Range(0f, 100f);
 
                     //패턴 사용 조건 만족
                     if (bossPatternManager[PatternLevel].list[i].patternTargetDistance > enemyTargetDistnace
                     && bossPatternManager[PatternLevel].list[i].patternTargetMinDistance < enemyTargetDistnace
-                    && bossPatternManager[PatternLevel].list[i].patternChance <= getChance)
+                    && bossPatternManager[PatternLevel].list[i].patternChance > getChance)
                     {
                         //스킬 사용 및 공격조건 체크
                         if (bossPatternManager[PatternLevel].list[i].UseSkill())
@@ -864,7 +867,10 @@ public class BossAI : EnemyCharacter
         // With the collider disabled, the dead boss receives no further hits.
         col.enabled = false;
         anim.Play("null", AttackLayer);
-        PoolManager.Pools["UI"].Despawn(bossHealthBar.transform);
+        if (bossHealthBar != null)
+        {
+            PoolManager.Pools["UI"].Despawn(bossHealthBar.transform);
+        }
         PlayerMovement.Instance.sensor.DestroySensorTarget(this.transform);
         // While time is stopped, the death animation is left for PauseStartEvent to play.
         if (!StageTimeManager.Instance.timeState)
@@ -875,6 +881,9 @@ public class BossAI : EnemyCharacter
 
     public void RefreshUI()
     {
-        bossHealthBar.valueImage.fillAmount = enemyCurrentHealth / enemyMaxHealth;
+        if (bossHealthBar != null)
+        {
+            bossHealthBar.valueImage.fillAmount = enemyCurrentHealth / enemyMaxHealth;
+        }
     }
 }

@@ -8,9 +8,11 @@ public class BulletProjectile : MonoBehaviour {
 	public GameObject projectileParticle;
 	public string poolName = "EnemyBullet";
 
-	void Start () {        
-		projectileParticle = PathologicalGames.PoolManager.Pools[poolName].Spawn(projectileParticle, transform.position, transform.rotation).gameObject;        
-        projectileParticle.transform.parent = transform;
+	GameObject curParticle;	// this flight's particle; spawned on each enable, since a pooled bullet is reused
+
+	void OnEnable () {        
+		curParticle = PathologicalGames.PoolManager.Pools[poolName].Spawn(projectileParticle, transform.position, transform.rotation).gameObject;        
+        curParticle.transform.parent = transform;
 	}
 	
 	void OnTriggerEnter(Collider _hit){
@@ -31,7 +33,7 @@ public class BulletProjectile : MonoBehaviour {
 
 		// Delayed despawns let particles finish: trail after 3 s, impact after 5 s, bullet at
 		// once.
-		PathologicalGames.PoolManager.Pools[poolName].Despawn(projectileParticle.transform, 3);
+		PathologicalGames.PoolManager.Pools[poolName].Despawn(curParticle.transform, 3);
 		PathologicalGames.PoolManager.Pools[poolName].Despawn(hitEffect.transform, 5);
         PathologicalGames.PoolManager.Pools[poolName].Despawn(gameObject.transform);
 	}

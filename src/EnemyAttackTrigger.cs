@@ -127,6 +127,12 @@ public class EnemyAttackTrigger : StateMachineBehaviour {
 		animator.SetBool("IsAttack", false);			
 		trailStop = false;
 
+		// A state left inside its hit window (an interrupted attack) closes the window here.
+		if(activeAttack == true){
+			activeAttack = false;
+			attackManager.DisableAttackCollider();
+		}
+
 		if(attackType == AttackType.MeleeWeapon){
 			attackManager.weaponTrail.Deactivate();
 		}

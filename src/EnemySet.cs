@@ -301,7 +301,7 @@ public class EnemySet : EnemyCharacter
         }
 
 		// Setting Down makes the FSM wait twice enemyDownDelay, e.g. 2 s + 2 s, before it chooses
-		// Idle or Chase again.
+		// Idle, Chase or Battle again.
 		enemyStats = EnemyStats.Down;
 
 		anim.CrossFadeInFixedTime("Down", 0.15f, ActionLayer);
@@ -422,12 +422,12 @@ public class EnemySet : EnemyCharacter
 			{
 				PlayerMovement.Instance.playerDeadHandler -= OnPlayerDead;
 			}
-
-            if (hitEvent != null)
-            {
-                hitEvent.hitTriggerEventHandler -= GetHit;
-            }
 		}
+
+        if (hitEvent != null)
+        {
+            hitEvent.hitTriggerEventHandler -= GetHit;
+        }
 	}
 
     /// <summary>
@@ -607,6 +607,10 @@ public class EnemySet : EnemyCharacter
                 else if (!AttackDistanceCheck())
                 {
                     enemyStats = EnemyStats.Chase;
+                }
+                else
+                {
+                    enemyStats = EnemyStats.Battle;
                 }
 			}
 

@@ -4,8 +4,8 @@ using UnityEngine;
 using Random = UnityEngine.Random;
 
 /// <summary>
-/// Flight effect is attached on start; any trigger contact or a DestroyObject call plays the impact
-/// effect and removes the projectile.
+/// Flight effect is attached on each enable (so on each spawn from the pool); any trigger contact
+/// or a DestroyObject call plays the impact effect and removes the projectile.
 /// </summary>
 public class ProjectileScript : MonoBehaviour
 {
@@ -29,44 +29,46 @@ public class ProjectileScript : MonoBehaviour
     //no need for typing custom rotation
     public SphereCollider col;
 
-    private void Start()
+    private void OnEnable()
     {
         if (usePoolManager == false)
         {
-            projectileParticle = Instantiate(projectileParticle, transform.position, transform.rotation);
+            curTrail = Instantiate(projectileParticle, transform.position, transform.rotation);
         }
         else
         {
-            projectileParticle = PoolManager.Pools[poolName].Spawn(projectileParticle, transform.position, transform.rotation).gameObject;
+            curTrail = PoolManager.Pools[poolName].Spawn(projectileParticle, transform.position, transform.rotation).gameObject;
         }
         // Parenting makes the flight effect follow the projectile.
-        projectileParticle.transform.parent = transform;
+        curTrail.transform.parent = transform;
     }
 
     public void DestroyObject()
     {
-
+        GameObject impact;
         if (usePoolManager == false)
         {
             // Turns the effect's up axis onto impactNormal, so it faces out of the hit surface.
-            impactParticle = Instantiate(impactParticle, transform.position, Quaternion.FromToRotation(Vector3.up, impactNormal));
+            impact = Instantiate(impactParticle, transform.position, Quaternion.FromToRotation(Vector3.up, impactNormal));
         }
         else
         {
-            impactParticle = PoolManager.Pools[poolName].Spawn(impactParticle, transform.position, Quaternion.FromToRotation(Vector3.up, impactNormal)).gameObject;
+            impact = PoolManager.Pools[poolName].Spawn(impactParticle, transform.position, Quaternion.FromToRotation(Vector3.up, impactNormal)).gameObject;
         }
 
         if (usePoolManager == false)
         {
-            // Delays let the effects keep playing after the projectile itself is gone.
-            Destroy(projectileParticle, 3f);
-            Destroy(impactParticle, 5f);
+            // Delays let the effects keep playing after the projectile itself is gone; the flight
+            // effect is unparented so it is not destroyed with the projectile.
+            curTrail.transform.parent = null;
+            Destroy(curTrail, 3f);
+            Destroy(impact, 5f);
             Destroy(gameObject);
         }
         else
         {
-            PoolManager.Pools[poolName].Despawn(projectileParticle.transform, 3f);
-            PoolManager.Pools[poolName].Despawn(impactParticle.transform, 5f);
+            PoolManager.Pools[poolName].Despawn(curTrail.transform, 3f);
+            PoolManager.Pools[poolName].Despawn(impact.transform, 5f);
             PoolManager.Pools[poolName].Despawn(gameObject.transform);
         }
      }
@@ -76,26 +78,27 @@ public class ProjectileScript : MonoBehaviour
      /// </summary>
      private void OnTriggerEnter(Collider _hit)
      {
-
+        GameObject impact;
         if (usePoolManager == false)
         {
-            impactParticle = Instantiate(impactParticle, transform.position, Quaternion.FromToRotation(Vector3.up, impactNormal));
+            impact = Instantiate(impactParticle, transform.position, Quaternion.FromToRotation(Vector3.up, impactNormal));
         }
         else
         {
-            impactParticle = PoolManager.Pools[poolName].Spawn(impactParticle, transform.position, Quaternion.FromToRotation(Vector3.up, impactNormal)).gameObject;
+            impact = PoolManager.Pools[poolName].Spawn(impactParticle, transform.position, Quaternion.FromToRotation(Vector3.up, impactNormal)).gameObject;
         }
 
         if (usePoolManager == false)
         {
-            Destroy(projectileParticle, 3f);
-            Destroy(impactParticle, 5f);
+            curTrail.transform.parent = null;
+            Destroy(curTrail, 3f);
+            Destroy(impact, 5f);
             Destroy(gameObject);
         }
         else
         {
-            PoolManager.Pools[poolName].Despawn(projectileParticle.transform, 3f);
-            PoolManager.Pools[poolName].Despawn(impactParticle.transform, 5f);
+            PoolManager.Pools[poolName].Despawn(curTrail.transform, 3f);
+            PoolManager.Pools[poolName].Despawn(impact.transform, 5f);
             PoolManager.Pools[poolName].Despawn(gameObject.transform);
         }
     }
