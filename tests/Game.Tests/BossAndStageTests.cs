@@ -77,6 +77,7 @@ public class BossAndStageTests : GameTest
 
     [Theory]
     [InlineData(63.5f, "Jump", 0f)]            // 11.5 m: the jump, but its field (radius 10) misses
+    [InlineData(66f, "Jump", 30f)]             // 9 m: distances are metres, not squared
     [InlineData(70f, "Jump", 30f)]             // 5 m: the jump lands inside the field
     [InlineData(72.5f, "MeleeAttack", 15f)]    // 2.5 m: the box swing
     public void BossPicksItsAttackByDistanceAndHitsOnlyWhereItReaches(float z, string attack, float damage)
@@ -86,6 +87,49 @@ public class BossAndStageTests : GameTest
         Assert.Equal(attack, AttackState(boss));
         Play("wait 1.5");
         Assert.Equal(100f - damage, (float)P.currentHealth);
+    }
+
+    [Fact]
+    public void APatternFiresAsOftenAsItsChanceAndCoolsDownInSeconds()
+    {
+        var boss = WakeBoss(0, 70);   // 5 m: only the jump reaches
+        boss.bossPatternManager[0].list[1].patternChance = 0;   // out of 100: never
+        Assert.False(WaitFor(() => AttackState(boss) == "Jump", 2f), "a 0 % pattern fired");
+        Assert.Equal("MeleeAttack", AttackState(boss));   // it walked up and swung instead
+        var swing = boss.bossPatternManager[0].list[0];
+        float left = swing.patternCurrentCoolTime;
+        Play("wait 1");
+        Assert.Equal(left - 1f, swing.patternCurrentCoolTime, 0.01f);
+    }
+
+    [Fact]
+    public void RageInTheJumpsHitWindowLeavesTheNextJumpItsHit()
+    {
+        var boss = WakeBoss(0, 70);
+        Assert.True(WaitFor(() => P.currentHealth < 100f, 2f, 1 / 60f), "the jump lands");
+        boss.GetHit(Vector3.zero, 172);   // rage, inside the jump's hit window
+        Play("wait 4");   // the roar; the player gets up
+        Assert.True(WaitFor(() =>
+        {
+            Put(boss.transform.position.x, boss.transform.position.z - 5);   // jump range
+            return AttackState(boss) == "Jump";
+        }, 5f), "it jumps again");
+        Play("wait 1.5");
+        Assert.Equal(40f, (float)P.currentHealth);
+    }
+
+    [Fact]
+    public void BossWithoutAHealthBarTakesHitsAndDies()
+    {
+        Boot("Stage1");
+        var boss = Object.FindObjectOfType<BossAI>();
+        boss.healthUI = null;   // Setting allows a boss with none
+        Play("wait 0.5");
+        boss.GetHit(Vector3.zero, 50);
+        Assert.Equal(252f, (float)boss.enemyCurrentHealth);
+        boss.GetHit(Vector3.zero, 400);
+        Play("wait 1");
+        Assert.Equal(EnemyStats.Die, boss.enemyStats);
     }
 
     [Fact]
@@ -129,6 +173,25 @@ public class BossAndStageTests : GameTest
             boss.GetHit(Vector3.zero, 50);
             Assert.Equal(82f, (float)boss.enemyCurrentHealth);
         });
+    }
+
+    [Fact]
+    public void GeneratorTurnedOffAndOnTakesEachBlowOnce()
+    {
+        EnterField(0);   // past the entry zone, so the attack button shows
+        var boss = Object.FindObjectOfType<BossAI>();
+        Put(0, 62);
+        Assert.True(WaitFor(() => boss.enemyStats != EnemyStats.Idle, 0.5f, 1 / 60f), "the boss wakes");
+        boss.GetHit(Vector3.zero, 172);   // rage brings the generators out
+        Put(-15, 35);
+        Play("wait 1.5");
+        var gen = Array.Find(Object.FindObjectsOfType<EnemySet>(), e => e.name == "Generator0");
+        gen.gameObject.SetActive(false);
+        Play("wait 0.1");
+        gen.gameObject.SetActive(true);
+        Put(gen.transform.position.x, gen.transform.position.z - 1.5f);
+        Play("wait 0.3", "press Attack", "wait 0.4");
+        Assert.Equal(30f, gen.enemyCurrentHealth);   // 10 once
     }
 
     [Fact]

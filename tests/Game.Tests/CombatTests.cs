@@ -204,6 +204,19 @@ public class CombatTests : GameTest
     }
 
     [Fact]
+    public void SoldierKnockedDownWithinReachGetsUpAndStrikesAgain()
+    {
+        var soldier = WalkToSoldier();
+        Play("wait 1.6");
+        Assert.Equal(EnemyStats.Battle, soldier.enemyStats);
+        soldier.DownHit(5);
+        int hits = P.playerCurrentHitCount;
+        Play("wait 7");
+        Assert.NotEqual(EnemyStats.Down, soldier.enemyStats);
+        Assert.True(P.playerCurrentHitCount > hits, "strikes again");
+    }
+
+    [Fact]
     public void GunnerShootsPooledBulletsThatHitThePlayer()
     {
         StageAt(8, 19);   // inside the gunner's sensor (radius 10)
@@ -215,6 +228,13 @@ public class CombatTests : GameTest
         Play("wait 1.8");
         Assert.Equal(84f, (float)P.currentHealth);
         Assert.Single(PathologicalGames.PoolManager.Pools["EnemyBullet"].GetComponentsInChildren<BulletProjectile>(true));   // reused
+        BulletProjectile third = null;   // the bullet's third flight still trails its particle
+        for (int i = 0; i < 150 && third == null; i++)
+        {
+            Play("wait 0.02");
+            third = Object.FindObjectOfType<BulletProjectile>();
+        }
+        Assert.Contains(third.GetComponentsInChildren<ParticleSystem>(), p => p.name == "BulletTrail(Clone)");
     }
 
     [Fact]
