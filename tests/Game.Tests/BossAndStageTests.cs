@@ -105,17 +105,16 @@ public class BossAndStageTests : GameTest
     [Fact]
     public void RageInTheJumpsHitWindowLeavesTheNextJumpItsHit()
     {
-        var boss = WakeBoss(0, 70);
-        Assert.True(WaitFor(() => P.currentHealth < 100f, 2f, 1 / 60f), "the jump lands");
+        var boss = WakeBoss(0, 63.5f);   // 11.5 m: the jump, whose field misses
+        Assert.True(WaitFor(() => Host.Sounds.Exists(s => s.StartsWith("BossLanding ")), 3f, 1 / 60f), "it lands");
         boss.GetHit(Vector3.zero, 172);   // rage, inside the jump's hit window
-        Play("wait 4");   // the roar; the player gets up
         Assert.True(WaitFor(() =>
         {
-            Put(boss.transform.position.x, boss.transform.position.z - 5);   // jump range
+            Put(boss.transform.position.x, boss.transform.position.z - 5);   // in the next jump's field
             return AttackState(boss) == "Jump";
-        }, 5f), "it jumps again");
+        }, 3f), "it jumps again");
         Play("wait 1.5");
-        Assert.Equal(40f, (float)P.currentHealth);
+        Assert.Equal(70f, (float)P.currentHealth);
     }
 
     [Fact]
