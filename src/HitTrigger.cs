@@ -131,9 +131,11 @@ public class HitTrigger : MonoBehaviour
 
             weaponInfo = _col.GetComponent<WeaponDamageTrigger>();
 
-            // 전방 방어
+            // 방향 방어: the guarded side (front 0, right 90, back 180, left -90) blocks
+            float hitAngle = HitAngle(transform, PlayerMovement.Instance.transform.position);
             if (weaponInfo.triggerType != AttackTriggerType.BreakeDefense && blockDirection != BlockHitDirection.None
-                && blockDirection == BlockHitDirection.Front && HitAngle(transform, PlayerMovement.Instance.transform.position) == 0f)
+                && ((blockDirection == BlockHitDirection.Front && hitAngle == 0f) || (blockDirection == BlockHitDirection.Right && hitAngle == 90f)
+                || (blockDirection == BlockHitDirection.Back && hitAngle == 180f) || (blockDirection == BlockHitDirection.Left && hitAngle == -90f)))
             {
                 if (blockAnimName != string.Empty)
                 {
