@@ -264,7 +264,7 @@ public static partial class Scenes
         return boss;
     }
 
-    /// <summary>Chances out of 100: basic swing within 4 m and jump 4..12 m always, missile 6..30 m 80 %.</summary>
+    /// <summary>Chances out of 100: basic swing within 4 m always, jump 4..12 m 60 %, missile 6..30 m 80 %.</summary>
     static BossAI.BossPattern Patterns(BossAI boss, float cool)
     {
         return new BossAI.BossPattern
@@ -272,7 +272,7 @@ public static partial class Scenes
             list = new[]
             {
                 Pattern(boss.BossBasicAttack, 0, 4, cool, 100, true),
-                Pattern(boss.BossSkillTypeA, 4, 12, cool * 2, 100, false),
+                Pattern(boss.BossSkillTypeA, 4, 12, cool * 2, 60, false),
                 Pattern(boss.BossSkillTypeB, 6, 30, cool * 2, 80, false),
             }
         };

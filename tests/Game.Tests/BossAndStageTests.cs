@@ -36,6 +36,7 @@ public class BossAndStageTests : GameTest
         Boot("Stage1");
         Play("wait 0.5");
         var boss = Object.FindObjectOfType<BossAI>();
+        foreach (var level in boss.bossPatternManager) level.list[1].patternChance = 100;   // the jump always: picks go by distance
         Put(0, 62);
         Assert.True(WaitFor(() => boss.enemyStats != EnemyStats.Idle, 0.5f, 1 / 60f), "the boss wakes");
         Put(x, z);
