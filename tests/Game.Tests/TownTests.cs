@@ -112,13 +112,7 @@ public class TownTests : GameTest
     [Fact]
     public void TalkRightAfterTheTownLoadsTurnsTheCamera()
     {
-        Boot("Town");
-        Quests.AddTrigger("TmeetElla");
-        Quests.AddTrigger("Tq_first_done");
-        Play("wait 0.5");
-        Quests.AcceptQuest("Q_Stage1");
-        Quests.AddTrigger("TstageClear_01");
-        Quests.CheckQuestComplete();
+        Stage1Cleared();
         // The town starts the player by the commander; the talk comes within its first second.
         Play("load Town", "move 0 1", "wait 0.4", "release", "press Interact", "wait 1.5");
         Assert.Equal(CamSide.Right, Camera.main.GetComponent<CamPivotChanger>().currentState);
@@ -204,17 +198,22 @@ public class TownTests : GameTest
         Assert.True(Window(WindowName.StageSelectWindow).gameObject.activeSelf, "Q_Stage1_Accept ends on #Stage");
     }
 
-    [Fact]
-    public void StageClearQuestStartsAtTheCommanderCallsAndGivesACore()
+    /// <summary>The town with Q_Stage1 taken and what the stage's clear talk (Stage1_Clear) adds, and its end's check.</summary>
+    static void Stage1Cleared()
     {
         Boot("Town");
         Quests.AddTrigger("TmeetElla");
         Quests.AddTrigger("Tq_first_done");
         Play("wait 0.5");
         Quests.AcceptQuest("Q_Stage1");
-        // What the stage's clear talk (Stage1_Clear) adds, and its end's check.
         Quests.AddTrigger("TstageClear_01");
         Quests.CheckQuestComplete();
+    }
+
+    [Fact]
+    public void StageClearQuestStartsAtTheCommanderCallsAndGivesACore()
+    {
+        Stage1Cleared();
         Play("load Town", "wait 1");
 
         Assert.Contains("Q_Stage1", Quests.completableQuests);
