@@ -36,8 +36,8 @@ public class MelodyTap : MonoBehaviour
         
         for (int i= 0; i < activeData.Length; i++)
         {
-            // Clears listeners so unlearned skills stay unclickable; only learned ones get a
-            // handler from SetButton below.
+            // Clears listeners; SetButton below gives every skill one handler, so an unlearned
+            // skill can still be clicked to read it.
             activeSkillBtns[i].onClick.RemoveAllListeners();
             
             activeSkillBtnImages[i].sprite = activeData[i].skillIcon;
