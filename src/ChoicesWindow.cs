@@ -98,6 +98,6 @@ public class ChoicesWindow : InteractionableWindow
     {   
         animator.SetBool("On", false);
 
-        AdditionalChoiceWindow window = WindowMgr.Instance.Open(7) as AdditionalChoiceWindow;
+        WindowMgr.Instance.Open((int)WindowName.AdditionalWindow);
     }
 }

@@ -73,7 +73,7 @@ public class InteractionableWindow : BasicWindow
     /// <param name="value">awakeValue에서 필요로하는 대화 텍스트를 가지고 온다.</param>
     protected void NextTalking(string value)
     {
-        TalkBoxWindow window = WindowMgr.Instance.Open(1) as TalkBoxWindow;
+        TalkBoxWindow window = WindowMgr.Instance.Open((int)WindowName.TalkWindow) as TalkBoxWindow;
         window.SetTalkingInfo(TextJsonData.Instance.GetDialouge(value));
     }
 
@@ -83,7 +83,7 @@ public class InteractionableWindow : BasicWindow
     /// <param name="value">필요로하는 선택지 데이터를 가져오는 인덱스</param>
     protected void NextChoice(string value, string title)
     {
-        ChoicesWindow window = WindowMgr.Instance.Open(2) as ChoicesWindow;
+        ChoicesWindow window = WindowMgr.Instance.Open((int)WindowName.ChoiceWindow) as ChoicesWindow;
 
         // "0" is a sentinel for the default choice title.
         if (title == "0")
@@ -102,7 +102,7 @@ public class InteractionableWindow : BasicWindow
         // ends the interaction with an empty message.
         if (QuestMgr.Instance.unAcceptedQuests.Contains(value) || QuestMgr.Instance.completableQuests.Contains(value))
         {
-            QuestWindow window = WindowMgr.Instance.Open(5) as QuestWindow;
+            QuestWindow window = WindowMgr.Instance.Open((int)WindowName.QuestWindow) as QuestWindow;
             window.SetQuestInfo(TextJsonData.Instance.GetQuest(value));
         }
         else
@@ -112,11 +112,11 @@ public class InteractionableWindow : BasicWindow
     }
     protected void NextStage()
     {
-        WindowMgr.Instance.Open(6);
+        WindowMgr.Instance.Open((int)WindowName.StageSelectWindow);
     }
     protected void NextMaking()
     {
-        WindowMgr.Instance.Open(13);
+        WindowMgr.Instance.Open((int)WindowName.MakingWindow);
     }
 
     /// <summary>
@@ -133,12 +133,12 @@ public class InteractionableWindow : BasicWindow
         // "0" opens an empty message lasting 999 seconds; any other text shows for 2 seconds.
         if (_msg == "0")
         {   
-            MsgWindow window = WindowMgr.Instance.Open(0, true) as MsgWindow;
+            MsgWindow window = WindowMgr.Instance.Open((int)WindowName.MsgWindow, true) as MsgWindow;
             window.SetMessage(string.Empty, string.Empty, false, 999f);
         }
         else
         {
-            MsgWindow window = WindowMgr.Instance.Open(0, true) as MsgWindow;
+            MsgWindow window = WindowMgr.Instance.Open((int)WindowName.MsgWindow, true) as MsgWindow;
             window.SetMessage(_msg, string.Empty, false, 2f);
         }
 
@@ -155,7 +155,7 @@ public class InteractionableWindow : BasicWindow
 
     protected void EndWithMsg(string value)
     {
-        MsgWindow window = WindowMgr.Instance.Open(0, true) as MsgWindow;
+        MsgWindow window = WindowMgr.Instance.Open((int)WindowName.MsgWindow, true) as MsgWindow;
         TalkingInfo[] talkingInfo = TextJsonData.Instance.GetDialouge(value);
 
         // Only the first dialogue entry is used; its side chooses the message's left or right
@@ -183,7 +183,7 @@ public class InteractionableWindow : BasicWindow
 
     protected void NextCalling (string name)
     {
-        CallingWindow window = WindowMgr.Instance.Open(12, true) as CallingWindow;
+        CallingWindow window = WindowMgr.Instance.Open((int)WindowName.CallingWindow, true) as CallingWindow;
         window.SetCallingInfo(TextJsonData.Instance.GetDialouge(name));
     }
 }

@@ -76,7 +76,7 @@ public class QuestMgr : MonoBehaviour
         stackUI.SetQuestStack();
         CallingQuestCompletable();
 
-        MarkWindow window = WindowMgr.Instance.Open(11, false) as MarkWindow;
+        MarkWindow window = WindowMgr.Instance.Open((int)WindowName.MarkWindow, false) as MarkWindow;
         window.CloseAllMarks();
         window.SetMarkToNpcs();
         FirstChapterComplete();
@@ -242,7 +242,7 @@ public class QuestMgr : MonoBehaviour
             {
                 // One calling window is opened for each completable quest that has a calling
                 // dialogue, and this runs on every interaction end.
-                CallingWindow window = WindowMgr.Instance.Open(12, true) as CallingWindow;
+                CallingWindow window = WindowMgr.Instance.Open((int)WindowName.CallingWindow, true) as CallingWindow;
                 window.SetCallingInfo(TextJsonData.Instance.GetDialouge(TextJsonData.Instance.GetQuest(completableQuests[i]).calling));
             }
         }

@@ -82,7 +82,7 @@ public class QuestWindow : InteractionableWindow
         // The quest is accepted before switching windows so the next window sees it as accepted.
         QuestMgr.Instance.AcceptQuest(quest.key);
         SwitchWindow(quest.accept, quest.acceptName);
-        AdditionalChoiceWindow additionalWindow = WindowMgr.Instance.GetWindow(7) as AdditionalChoiceWindow;
+        AdditionalChoiceWindow additionalWindow = WindowMgr.Instance.GetWindow((int)WindowName.AdditionalWindow) as AdditionalChoiceWindow;
         additionalWindow.RemoveAcceptedQuest(quest.key);
         additionalWindow.SetButtons();
 
@@ -111,7 +111,7 @@ public class QuestWindow : InteractionableWindow
         QuestMgr.Instance.AddTrigger(quest.addTrigger);
         QuestMgr.Instance.EndQuest(quest.key);
         SwitchWindow(quest.complete, quest.completeName);
-        AdditionalChoiceWindow additionalWindow = WindowMgr.Instance.GetWindow(7) as AdditionalChoiceWindow;
+        AdditionalChoiceWindow additionalWindow = WindowMgr.Instance.GetWindow((int)WindowName.AdditionalWindow) as AdditionalChoiceWindow;
         additionalWindow.RemoveCompletedQuest(quest.key);
         additionalWindow.SetButtons();
 
@@ -122,7 +122,7 @@ public class QuestWindow : InteractionableWindow
     {
         if(remainingQuests <= 0)
         {
-            ChoicesWindow choicesWindow = WindowMgr.Instance.GetWindow(2) as ChoicesWindow;
+            ChoicesWindow choicesWindow = WindowMgr.Instance.GetWindow((int)WindowName.ChoiceWindow) as ChoicesWindow;
             choicesWindow.questButton.SetActive(false);
         }
     }
