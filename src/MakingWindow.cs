@@ -42,8 +42,8 @@ public class MakingWindow : BasicWindow
 
     void OnEnable()
     {
-        BackFromPopUps(0);
-        BackFromPopUps(1);
+        BackFromPopUps((int)MakingPopUp.Making);
+        BackFromPopUps((int)MakingPopUp.Complite);
         InitBtns();
     }
 
@@ -179,7 +179,7 @@ public class MakingWindow : BasicWindow
 
         PlayerMovement.Instance.pInventory.RemoveItem(ITEMS.Core_Scraps, TextJsonData.Instance.GetCoreInfo(coreId).requireScraps);
 
-        BackFromPopUps(0);
+        BackFromPopUps((int)MakingPopUp.Making);
         popUps[(int)MakingPopUp.Complite].SetActive(true);
 
         StringBuilder makeTextSb = new StringBuilder();

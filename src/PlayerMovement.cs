@@ -532,7 +532,7 @@ public class PlayerMovement : PlayerStats
 
     public void GetCore(ObscuredInt amount)
     {
-        pInventory.AddItem(20001, amount);
+        pInventory.AddItem(ITEMS.Core_Scraps, amount);
     }
 
     #region Player Level & Exp Action

@@ -129,7 +129,7 @@ public class RebellTap : MonoBehaviour {
     }
 
     void OpenNewSlotPopUp(int index) {
-        int cores = PlayerMovement.Instance.pInventory.GetItemCount(20001);
+        int cores = PlayerMovement.Instance.pInventory.GetItemCount(ITEMS.Core_Scraps);
 
         // popUps[2] opens a slot, popUps[0] lists cores and popUps[1] confirms a swap.
         popUps[2].SetActive(true);
@@ -176,7 +176,7 @@ public class RebellTap : MonoBehaviour {
 
     void OpenNewSlot(int index) {
         // Spends the cost and marks the slot open but empty, so no icon is set.
-        PlayerMovement.Instance.pInventory.RemoveItem(20001, requireCoreCount[index]);
+        PlayerMovement.Instance.pInventory.RemoveItem(ITEMS.Core_Scraps, requireCoreCount[index]);
         BackFromPopUp(2);
         PlayerMovement.Instance.pInventory.myCoreSlots[index] = 20000;
         coreSlotLockedObjects[index].SetActive(false);
