@@ -71,7 +71,7 @@ public class BossAI : EnemyCharacter
 
                 patternCurrentCoolTime = patternCoolTime;
 
-                Timing.RunCoroutine(TestCorutin());
+                Timing.RunCoroutine(CoolTimeCoru());
 
                 return true;
             }
@@ -80,7 +80,7 @@ public class BossAI : EnemyCharacter
             /// The cooldown only counts down while StageTimeManager.timeState is false, so stopped
             /// time also freezes pattern cooldowns.
             /// </summary>
-            IEnumerator<float> TestCorutin()
+            IEnumerator<float> CoolTimeCoru()
             {
                 while (patternCurrentCoolTime > 0)
                 {

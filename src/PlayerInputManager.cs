@@ -84,9 +84,7 @@ public class PlayerInputManager : MonoBehaviour {
 
     void AttackOn()
     {
-        // AttackCondition returns true when attacking is blocked, so the attack runs only on
-        // false.
-        if (!AttackCondition())
+        if (!AttackBlocked())
         {
             PlayerMovement.Instance.sensor.LookAtTarget();
             PlayerMovement.Instance.anim.SetTrigger("IsAttackTrigger");
@@ -95,7 +93,7 @@ public class PlayerInputManager : MonoBehaviour {
 
     void TimeStopDown()
     {
-        if(!StopCondition())
+        if(!StopBlocked())
             StageTimeManager.Instance.TimeStop();
     }
 
@@ -111,7 +109,7 @@ public class PlayerInputManager : MonoBehaviour {
     /// <summary>
     /// True means blocked: no control, weapon stowed (Idle), rolling or knocked down.
     /// </summary>
-    bool AttackCondition()
+    bool AttackBlocked()
     {
         if (!PlayerMovement.Instance.isActiveControl
             || PlayerMovement.Instance.playerBattleStat == PlayerBattleStat.Idle
@@ -122,9 +120,9 @@ public class PlayerInputManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Same as AttackCondition, except that a roll does not block time stop.
+    /// Same as AttackBlocked, except that a roll does not block time stop.
     /// </summary>
-    bool StopCondition()
+    bool StopBlocked()
     {
         if (!PlayerMovement.Instance.isActiveControl
             || PlayerMovement.Instance.playerBattleStat == PlayerBattleStat.Idle

@@ -36,13 +36,13 @@ public class SkillSelectWindow : BasicWindow
 
     public void Init()
     {
-        int playerOwnedActiveSkillIndex = CheckPlayersActiveSkills();
+        int nextSkillIndex = CheckPlayersActiveSkills();
 
         ActiveSkill[] activeSkillData = GlobalSkillManager.Instance.activeSkillData;
         
         // The index is past the last defined skill, so a placeholder is shown and the button does
         // nothing.
-        if (playerOwnedActiveSkillIndex >= GlobalSkillManager.Instance.activeSkillData.Length)
+        if (nextSkillIndex >= GlobalSkillManager.Instance.activeSkillData.Length)
         {
             leftButtonIcon.sprite = questionIcon;
             leftButtonComposeIcon.sprite = questionIcon;
@@ -53,12 +53,12 @@ public class SkillSelectWindow : BasicWindow
             return;
         }
         
-        leftButtonIcon.sprite = activeSkillData[playerOwnedActiveSkillIndex].skillIcon;
-        leftButtonComposeIcon.sprite = activeSkillData[playerOwnedActiveSkillIndex].composingSkillIcon;
-        leftButtonText.text = activeSkillData[playerOwnedActiveSkillIndex].skillName;
-        leftButtonDescription.text = activeSkillData[playerOwnedActiveSkillIndex].skillDescription;
+        leftButtonIcon.sprite = activeSkillData[nextSkillIndex].skillIcon;
+        leftButtonComposeIcon.sprite = activeSkillData[nextSkillIndex].composingSkillIcon;
+        leftButtonText.text = activeSkillData[nextSkillIndex].skillName;
+        leftButtonDescription.text = activeSkillData[nextSkillIndex].skillDescription;
         leftButton.onClick.RemoveAllListeners();
-        leftButton.onClick.AddListener(() => LearnNewSkill(playerOwnedActiveSkillIndex));
+        leftButton.onClick.AddListener(() => LearnNewSkill(nextSkillIndex));
         
     }
 
