@@ -52,11 +52,11 @@ public class CameraController : MonoBehaviour{
 	/// <summary>
 	/// Packing order is x = width, y = height, z = distance, w = pitch in degrees.
 	/// </summary>
-	private void SetOffset(Vector4 vector4){
-		offsetWidth = vector4.x;
-		offsetHeight = vector4.y;
-		offsetDistance = vector4.z;
-		cameraRot = vector4.w;
+	private void SetOffset(Vector4 offset){
+		offsetWidth = offset.x;
+		offsetHeight = offset.y;
+		offsetDistance = offset.z;
+		cameraRot = offset.w;
 	}
 
 	void FixedUpdate(){

@@ -92,7 +92,7 @@ public class MyQuestWindow : BasicWindow
         }
         // 리스트 가져오기 (완료 가능과 진행 중을 합침...)
         List<string> currList    = QuestMgr.Instance.currentQuests;
-        List<string> complList   = QuestMgr.Instance.completableQuests;
+        List<string> completableList   = QuestMgr.Instance.completableQuests;
         List<string> completeList = QuestMgr.Instance.completedQuests;
 
         for (int i = 0; i < currList.Count; i++)
@@ -103,13 +103,13 @@ public class MyQuestWindow : BasicWindow
 
         }
 
-        for (int i = 0; i < complList.Count; i++)
+        for (int i = 0; i < completableList.Count; i++)
         {
 
             // Completable quests follow right after the current ones. With 2 current quests,
             // completable quest 0 uses button 2.
             currentQuestButtons[i + currList.Count].SetActive(true);
-            currentQuestTexts[i + currList.Count].text = TextJsonData.Instance.GetQuest(complList[i]).title + " (완료가능)";
+            currentQuestTexts[i + currList.Count].text = TextJsonData.Instance.GetQuest(completableList[i]).title + " (완료가능)";
 
         }
 

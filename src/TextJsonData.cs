@@ -253,13 +253,13 @@ public class TextJsonData : MonoBehaviour
                 }
                 temps[j].name = jsonNpcData[i][j]["name"].ToString();
 
-                var temp2Length = jsonNpcData[i][j]["randomTalk"].Count;
-                string[] temp2s = new string[temp2Length];
-                for(int k = 0; k < temp2s.Length; k++)
+                var randomTalkLength = jsonNpcData[i][j]["randomTalk"].Count;
+                string[] randomTalks = new string[randomTalkLength];
+                for(int k = 0; k < randomTalks.Length; k++)
                 {
-                    temp2s[k] = jsonNpcData[i][j]["randomTalk"][k].ToString();
+                    randomTalks[k] = jsonNpcData[i][j]["randomTalk"][k].ToString();
                 }
-                temps[j].randomTalk = temp2s;
+                temps[j].randomTalk = randomTalks;
 
                 // Unknown camSide text falls back to Normal, with no log.
                 switch(jsonNpcData[i][j]["camSide"].ToString())

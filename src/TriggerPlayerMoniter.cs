@@ -41,8 +41,8 @@ public class TriggerPlayerMoniter : TriggerField {
     }
 
     void EndMoniter() {
-        var windowm = WindowMgr.Instance.GetWindow((int)WindowName.MsgWindow) as MsgWindow;
-        windowm.SetMessage(" ", string.Empty, false);
+        var msgWindow = WindowMgr.Instance.GetWindow((int)WindowName.MsgWindow) as MsgWindow;
+        msgWindow.SetMessage(" ", string.Empty, false);
         camPivot.SetVirtualCam(CamSide.Normal, null);
         // blockingPanel is switched back on 0.1 s later, after OffMoniter has run.
         Invoke("BlockDelay", 0.1f);
