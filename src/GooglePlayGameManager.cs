@@ -17,7 +17,7 @@ public class GooglePlayGameManager : MonoBehaviour {
             if (instance == null) {
                 instance = FindObjectOfType<GooglePlayGameManager>();
                 if (instance == null) {
-                    instance = new GameObject("Google Play Service").AddComponent<GooglePlayGameManager>() as GooglePlayGameManager;
+                    instance = new GameObject("Google Play Service").AddComponent<GooglePlayGameManager>();
                 }
             }
             return instance;

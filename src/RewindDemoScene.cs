@@ -131,7 +131,7 @@ public class RewindDemoScene : MonoBehaviour
 			}
 
 			if (Input.GetKeyDown(KeyCode.Q)) {
-				GameObject CubeNew = (GameObject)Instantiate(Cube, MyRaycastHit.point + new Vector3(0, 5, 0), Quaternion.identity);
+				GameObject CubeNew = Instantiate(Cube, MyRaycastHit.point + new Vector3(0, 5, 0), Quaternion.identity);
 				// Instantiate names the copy "Cube(Clone)", and the D key only removes objects
 				// named exactly "Cube".
 				CubeNew.name = "Cube";

@@ -55,9 +55,7 @@ public class WeaponGizmo : MonoBehaviour
             float y = transform.lossyScale.y * box.size.y;
             float z = transform.lossyScale.z * box.size.z;
 
-            Matrix4x4 matrix4X4 = Matrix4x4.TRS(box.bounds.center, transform.rotation, new Vector3(x,y,z));
-
-            Gizmos.matrix = matrix4X4;
+            Gizmos.matrix = Matrix4x4.TRS(box.bounds.center, transform.rotation, new Vector3(x,y,z));
 
             Gizmos.DrawCube(Vector3.zero, Vector3.one);
 
