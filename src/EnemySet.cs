@@ -12,25 +12,25 @@ public class EnemySet : EnemyCharacter
     /// <summary>
     /// 적 AI Set
     /// </summary>
-    [HeaderAttribute("Nav Set")]
+    [Header("Nav Set")]
 	public float enemyNavSpeed = 0f;
 
-    [HeaderAttribute("Pool Option")]
+    [Header("Pool Option")]
     public bool isPoolObject;
 
-    [HeaderAttribute("Sensor")]
+    [Header("Sensor")]
     public EnemySensor enemySensor;
 
-    [HeaderAttribute("Condition Setting")]
+    [Header("Condition Setting")]
     public bool staticEnemy;
 
     /// <summary>
     /// 외부에서 시간 관리
     /// </summary>
-    [SerializeField, HeaderAttribute("Local TimeScale")]
+    [SerializeField, Header("Local TimeScale")]
     private float enemyLocalTimeSet = 1f;
 
-    [HeaderAttribute("Animator Set")]
+    [Header("Animator Set")]
     public float enemyAnimSpeed = 1f;
 
     /// <summary>
@@ -38,7 +38,7 @@ public class EnemySet : EnemyCharacter
     /// </summary>
     public float enemyDownDelay = 2f;
 
-    [HeaderAttribute("Rigid Set")]
+    [Header("Rigid Set")]
     /// <summary>
     /// 사망 시 적에게 추가되는 무게
     /// </summary>
@@ -53,15 +53,15 @@ public class EnemySet : EnemyCharacter
 
     public float destroyTime = 3f;
 
-    [HeaderAttribute("HealthUI")]
+    [Header("HealthUI")]
     public GameObject healthUIObj;
 
-	[HeaderAttribute("Enemy Attack Setting")]
+	[Header("Enemy Attack Setting")]
 	public AudioClip warningAttackSound;
     public GameObject attackWarningEffect;
     public Transform attackWarningPos;
 
-    [HeaderAttribute("Event")]
+    [Header("Event")]
     public AudioClip deadSound;
     public GameObject deadEffects;
     public UnityEvent onDeathEvent;
