@@ -102,7 +102,7 @@ public class MarkWindow : BasicWindow
     public void SetMarkToNpcs()
     {
         if (GlobalManager.Instance.currentLevelManager == null)
-            return; // 침묵의 오른쪽 끝 - 마을과 다른 입장 합치기의 결과
+            return;
         BasicNPCInteraction[] npcs = GlobalManager.Instance.currentLevelManager.npcInteraction;
 
         if (npcs == null || npcs.Length == 0)
