@@ -92,7 +92,7 @@ public class MyQuestWindow : BasicWindow
         }
         // 리스트 가져오기 (완료 가능과 진행 중을 합침...)
         List<string> currList    = QuestMgr.Instance.currentQuests;
-        List<string> completableList   = QuestMgr.Instance.completableQuests;
+        List<string> completableList = QuestMgr.Instance.completableQuests;
         List<string> completeList = QuestMgr.Instance.completedQuests;
 
         for (int i = 0; i < currList.Count; i++)
